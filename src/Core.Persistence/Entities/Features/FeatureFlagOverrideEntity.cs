@@ -1,0 +1,25 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Features
+{
+    public class FeatureFlagOverrideEntity
+    {
+        public Guid OverrideUid { get; set; }
+
+        public Guid FlagUid { get; set; }
+
+        public Guid? TenantUid { get; set; }
+
+        [MaxLength(100)]
+        public string? ProductArea { get; set; }
+
+        [MaxLength(100)]
+        public string? UserUid { get; set; }
+
+        [MaxLength(2000)]
+        public string? ValueJson { get; set; }
+
+        public DateTime CreatedAtUtc { get; set; }
+    }
+}

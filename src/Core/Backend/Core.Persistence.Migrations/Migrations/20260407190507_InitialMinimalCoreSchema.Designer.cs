@@ -1,0 +1,54 @@
+using Core.Persistence;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.Json;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace Core.Persistence.Migrations
+{
+    public partial class InitialMinimalCoreSchema : Migration
+    {
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropTable(
+                name: "configuration_entries",
+                schema: "config");
+
+            migrationBuilder.DropTable(
+                name: "grants",
+                schema: "auth");
+
+            migrationBuilder.DropTable(
+                name: "scoped_api_key_rules",
+                schema: "apigateway");
+
+            migrationBuilder.DropTable(
+                name: "secret_entries",
+                schema: "config");
+
+            migrationBuilder.DropTable(
+                name: "user_auth_providers",
+                schema: "identity");
+
+            migrationBuilder.DropTable(
+                name: "users",
+                schema: "identity");
+
+            migrationBuilder.DropTable(
+                name: "roles",
+                schema: "auth");
+
+            migrationBuilder.DropTable(
+                name: "tenants",
+                schema: "tenancy");
+
+            migrationBuilder.DropTable(
+                name: "api_keys",
+                schema: "apigateway");
+        }
+    }
+}

@@ -1,0 +1,55 @@
+#nullable disable
+
+using System;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Core.Persistence;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+namespace Core.Persistence.Migrations;
+[DbContext(typeof(CoreDbContext))]
+[Migration("20260407190507_InitialMinimalCoreSchema")]
+public partial class InitialMinimalCoreSchema : Migration
+{
+    /// <inheritdoc />
+    protected override void Up(MigrationBuilder migrationBuilder)
+    {
+        migrationBuilder.CreateTable(
+            name: "grants",
+            schema: "auth",
+            columns: table => new
+            {
+                grant_uid = table.Column<long>(type: "bigint", nullable: false)
+                    .Annotation("Npgsql:ValueGenerationStrategy", NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                tenant_uid = table.Column<long>(type: "bigint", nullable: true),
+                user_uid = table.Column<long>(type: "bigint", nullable: true),
+                role_uid = table.Column<long>(type: "bigint", nullable: false),
+                created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: false, defaultValueSql: "now()")
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("PK_grants", x => x.grant_uid);
+                table.ForeignKey(
+                    name: "f_k_grants__identity_users_identity_user_temp_id",
+                    column: x => x.user_uid,
+                    principalSchema: "identity",
+                    principalTable: "users",
+                    principalColumn: "user_uid",
+                    onDelete: ReferentialAction.Cascade);
+                table.ForeignKey(
+                    name: "f_k_grants__roles_role_temp_id",
+                    column: x => x.role_uid,
+                    principalSchema: "auth",
+                    principalTable: "roles",
+                    principalColumn: "role_uid",
+                    onDelete: ReferentialAction.Cascade);
+                table.ForeignKey(
+                    name: "f_k_grants__tenants_tenant_temp_id",
+                    column: x => x.tenant_uid,
+                    principalSchema: "tenancy",
+                    principalTable: "tenants",
+                    principalColumn: "tenant_id",
+                    onDelete: ReferentialAction.SetNull);
+            });
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Npgsql;
+
+namespace Core.Persistence.PostgreSql
+{
+    public static class DbConnectionExtensions
+    {
+        public static NpgsqlCommand CreateCommand(this NpgsqlConnection connection, string sql)
+        {
+            var command = connection.CreateCommand();
+            command.CommandText = sql;
+            return command;
+        }
+
+        public static NpgsqlCommand CreateCommand(this NpgsqlConnection connection, string sql, params object[] parameters)
+        {
+            var command = connection.CreateCommand();
+            command.CommandText = sql;
+
+            var tempParamIndex = 1;
+
+            foreach (var param in parameters)
+            {
+                command.Parameters.AddWithValue($"@{tempParamIndex}", param ?? DBNull.Value);
+                tempParamIndex++;
+            }
+
+            return command;
+        }
+    }
+}

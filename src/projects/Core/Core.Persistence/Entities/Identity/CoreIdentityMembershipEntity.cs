@@ -1,0 +1,25 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Identity;
+
+// Core platform-wide membership linking a user to a tenant.
+public class CoreIdentityMembershipEntity
+{
+    public Guid MembershipUid { get; set; }
+
+    public Guid TenantUid { get; set; }
+
+    public Guid UserUid { get; set; }
+
+    [MaxLength(2000)]
+    public string RolesJson { get; set; }
+
+    [MaxLength(4000)]
+    public string PropertiesJson { get; set; }
+
+    [MaxLength(1000)]
+    public string ProductAreasJson { get; set; }
+
+    public DateTime CreatedAtUtc { get; set; }
+}

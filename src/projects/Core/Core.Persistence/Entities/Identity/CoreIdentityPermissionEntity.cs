@@ -1,0 +1,16 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Identity;
+
+public class CoreIdentityPermissionEntity
+{
+    [Required]
+    [MaxLength(100)]
+    public string PermissionKey { get; set; } = string.Empty;
+
+    [MaxLength(500)]
+    public string Description { get; set; }
+
+    public DateTime CreatedAtUtc { get; set; }
+}
