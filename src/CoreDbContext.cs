@@ -24,17 +24,8 @@ using Microsoft.EntityFrameworkCore.Diagnostics;
 /// <summary>
 /// Core Database Context. Aggregates all per-feature schemas into a single DbContext.
 /// </summary>
-public class CoreDbContext : DbContext
+public partial class CoreDbContext : DbContext
 {
-    /// <summary>
-    /// Initializes a new instance of the <see cref="CoreDbContext"/> class.
-    /// </summary>
-    /// <param name="options">The database context options.</param>
-    public CoreDbContext(DbContextOptions<CoreDbContext> options)
-        : base(options)
-    {
-    }
-
     /// <summary>
     /// Gets or sets for the <see cref="TenantEntity"/>.
     /// </summary>
@@ -360,7 +351,7 @@ public class CoreDbContext : DbContext
     {
         this.ConvertUtcToUnspecified();
         var result = base.SaveChanges();
-        CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
+        Core.Metrics.CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
         return result;
     }
 
@@ -369,7 +360,7 @@ public class CoreDbContext : DbContext
     {
         this.ConvertUtcToUnspecified();
         var result = await base.SaveChangesAsync(cancellationToken);
-        CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
+        Core.Metrics.CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
         return result;
     }
 

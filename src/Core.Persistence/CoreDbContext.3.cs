@@ -9,10 +9,8 @@ namespace Core.Persistence;
 public partial class CoreDbContext : DbContext
 {
     /// <inheritdoc/>
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureNotificationsAndMessaging(ModelBuilder modelBuilder)
     {
-        base.OnModelCreating(modelBuilder);
-
         modelBuilder.Entity<CoreInAppNotificationEntity>(entity =>
         {
             entity.ToTable("in_app_notifications", "notifications");

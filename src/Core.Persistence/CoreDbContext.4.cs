@@ -6,19 +6,8 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Core.Persistence;
 
-public class CoreDbContext : DbContext
+public partial class CoreDbContext : DbContext
 {
-    public CoreDbContext(DbContextOptions<CoreDbContext> options)
-        : base(options)
-    {
-    }
-
-    public override int SaveChanges()
-    {
-        ApplyAuditionableEntities();
-        return base.SaveChanges();
-    }
-
     public override int SaveChanges(bool acceptAllChangesOnSuccess)
     {
         ApplyAuditionableEntities();
@@ -33,10 +22,8 @@ public class CoreDbContext : DbContext
         return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
     }
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigurePlatformControl(ModelBuilder modelBuilder)
     {
-        base.OnModelCreating(modelBuilder);
-
         modelBuilder.Entity<Feature>().ToTable("features", "platform", table =>
         {
             table.HasCheckConstraint(

@@ -16,10 +16,8 @@ namespace Core.Persistence
 {
     public partial class CoreDbContext : DbContext
     {
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private static void ConfigureSnakeCaseModel(ModelBuilder modelBuilder)
         {
-            base.OnModelCreating(modelBuilder);
-
             modelBuilder.ApplySnakeCaseConvention();
 
             modelBuilder.Entity<TenantEntity>(entity =>

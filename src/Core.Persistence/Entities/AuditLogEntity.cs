@@ -30,4 +30,30 @@ public class AuditLogEntity
     public string AfterJson { get; set; }
 
     public DateTime CreatedAtUtc { get; set; }
+
+    public DateTime? Timestamp { get; set; }
+
+    public string EntityId { get; set; } = string.Empty;
+
+    public string? CorrelationId { get; set; }
+
+    public string? TraceId { get; set; }
+
+    public string? ActorProductId { get; set; }
+
+    public string? RequestingSourceProductId { get; set; }
+
+    public string? NotificationType { get; set; }
+
+    public string Action { get; set; } = string.Empty;
+
+    public string? ActorKeyId { get; set; }
+
+    public string? RequestedAction { get; set; }
+
+    public string? SourceDomain { get; set; }
+
+    public string? TargetDomain { get; set; }
+
+    public string? DynamicOptionKey { get; set; }
 }

@@ -28,4 +28,12 @@ public class AutomationAuditLogEntity
     public string ErrorMessage { get; set; }
 
     public DateTime OccurredAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public bool? EmailTriggered { get; set; }
+
+    public bool? Success { get; set; }
 }

@@ -19,4 +19,14 @@ public class AutomationEventEntity
     public string PayloadJson { get; set; }
 
     public DateTime OccurredAtUtc { get; set; }
+
+    public string TriggerType { get; set; } = string.Empty;
+
+    public DateTime? EventTimestamp { get; set; }
+
+    public string EntityRef { get; set; } = string.Empty;
+
+    public Guid? EntityId { get; set; }
+
+    public string SourceApp { get; set; } = string.Empty;
 }

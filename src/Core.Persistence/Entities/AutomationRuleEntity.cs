@@ -32,4 +32,10 @@ public class AutomationRuleEntity
 
     public DateTime CreatedAtUtc { get; set; }
     public DateTime? UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string RuleCode { get; set; } = string.Empty;
+
+    public string TriggerType { get; set; } = string.Empty;
 }

@@ -39,4 +39,16 @@ public class AutomationScheduledJobEntity
 
     public DateTime CreatedAtUtc { get; set; }
     public DateTime? UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string? RuleCode { get; set; }
+
+    public string EntityRef { get; set; } = string.Empty;
+
+    public Guid? EntityId { get; set; }
+
+    public DateTime? ExecuteAt { get; set; }
+
+    public string TriggerType { get; set; } = string.Empty;
 }

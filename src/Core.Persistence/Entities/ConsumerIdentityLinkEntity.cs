@@ -68,4 +68,14 @@ public class ConsumerIdentityLinkEntity
     /// Update timestamp.
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? LegacyMemberGuid { get; set; }
+
+    public Guid? PlatformConsumerUserId { get; set; }
+
+    public Guid? PlatformConsumerMembershipId { get; set; }
+
+    public string MatchMethod { get; set; } = string.Empty;
+
+    public string Source { get; set; } = string.Empty;
 }

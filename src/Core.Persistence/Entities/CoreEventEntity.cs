@@ -47,4 +47,10 @@ public class CoreEventEntity
     /// Event creation timestamp (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public string EntityKey { get; set; } = string.Empty;
+
+    public string? Provider { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
 }

@@ -73,4 +73,38 @@ public class CoreFileEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string OwnerType { get; set; } = string.Empty;
+
+    public string OwnerId { get; set; } = string.Empty;
+
+    public string FileName { get; set; } = string.Empty;
+
+    public string StorageLocation { get; set; } = string.Empty;
+
+    public string? UploadUrl { get; set; }
+
+    public DateTime? UploadExpiresAt { get; set; }
+
+    public DateTime? AuthorizationStartedAt { get; set; }
+
+    public string? StoredObjectEtag { get; set; }
+
+    public string ScanStatus { get; set; } = string.Empty;
+
+    public string? ScanVerdict { get; set; }
+
+    public DateTime? ScanRequestedAt { get; set; }
+
+    public DateTime? ScanCompletedAt { get; set; }
+
+    public string? ScanResultReference { get; set; }
+
+    public string? LifecycleState { get; set; }
+
+    public string? Description { get; set; }
 }

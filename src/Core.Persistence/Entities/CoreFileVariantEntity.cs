@@ -65,4 +65,16 @@ public class CoreFileVariantEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? FileEntityId { get; set; }
+
+    public string VariantKind { get; set; } = string.Empty;
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string StorageLocation { get; set; } = string.Empty;
+
+    public string StorageProvider { get; set; } = string.Empty;
 }

@@ -57,4 +57,16 @@ public class CoreInAppNotificationEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string RecipientUserId { get; set; } = string.Empty;
+
+    public string Status { get; set; } = string.Empty;
+
+    public DateTime? CreatedAt { get; set; }
+
+    public Guid? NotificationId { get; set; }
+
+    public string Category { get; set; } = string.Empty;
 }

@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations;
 /// <summary>
 /// Persistence-Entität für Indexierungsjobs aus <c>core.indexing_job</c>.
 /// </summary>
-public class CoreIndexingJobEntity
+public partial class CoreIndexingJobEntity
 {
     /// <summary>
     /// Primärschlüssel für den Job.
@@ -72,4 +72,16 @@ public class CoreIndexingJobEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string? DedupKey { get; set; }
+
+    public Guid? RunnerId { get; set; }
+
+    public string HandlerKind { get; set; } = string.Empty;
+
+    public string Role { get; set; } = string.Empty;
+
+    public string ScopeTenantIdText { get; set; } = string.Empty;
 }

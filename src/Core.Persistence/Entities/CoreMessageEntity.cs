@@ -84,4 +84,42 @@ public class CoreMessageEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string ChannelType { get; set; } = string.Empty;
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string RecipientType { get; set; } = string.Empty;
+
+    public string RecipientId { get; set; } = string.Empty;
+
+    public string SourceProductCode { get; set; } = string.Empty;
+
+    public string SourceEntityType { get; set; } = string.Empty;
+
+    public string SourceEntityId { get; set; } = string.Empty;
+
+    public string? TemplateCode { get; set; }
+
+    public string? DestinationAddress { get; set; }
+
+    public string? SubjectLine { get; set; }
+
+    public string BodyContent { get; set; } = string.Empty;
+
+    public string? ProviderName { get; set; }
+
+    public string? ProviderMessageId { get; set; }
+
+    public string? ProviderStatus { get; set; }
+
+    public string? CorrelationId { get; set; }
+
+    public string? ErrorSummary { get; set; }
+
+    public string Description { get; set; } = string.Empty;
 }

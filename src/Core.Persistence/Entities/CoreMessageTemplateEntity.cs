@@ -65,4 +65,24 @@ public class CoreMessageTemplateEntity
     /// Letzte Aktualisierung (UTC).
     /// </summary>
     public DateTime? UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string Channel { get; set; } = string.Empty;
+
+    public string TemplateKey { get; set; } = string.Empty;
+
+    public string Locale { get; set; } = string.Empty;
+
+    public string? Subject { get; set; }
+
+    public string Body { get; set; } = string.Empty;
+
+    public string Format { get; set; } = string.Empty;
+
+    public string Source { get; set; } = string.Empty;
+
+    public string Status { get; set; } = string.Empty;
+
+    public string Description { get; set; } = string.Empty;
 }

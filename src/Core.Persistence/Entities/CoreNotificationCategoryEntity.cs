@@ -57,4 +57,16 @@ public class CoreNotificationCategoryEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string DisplayName { get; set; } = string.Empty;
+
+    public string DefaultChannel { get; set; } = string.Empty;
+
+    public string Channel { get; set; } = string.Empty;
+
+    public bool? IsSensitive { get; set; }
+
+    public bool? IsUserConfigurable { get; set; }
 }

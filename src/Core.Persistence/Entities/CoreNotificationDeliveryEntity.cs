@@ -52,4 +52,20 @@ public class CoreNotificationDeliveryEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string RecipientAddress { get; set; } = string.Empty;
+
+    public string? Subject { get; set; }
+
+    public string? ProviderName { get; set; }
+
+    public string? ProviderMessageId { get; set; }
+
+    public string? FailureReason { get; set; }
+
+    public string? TraceId { get; set; }
 }

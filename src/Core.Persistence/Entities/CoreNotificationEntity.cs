@@ -54,4 +54,44 @@ public class CoreNotificationEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public string CategoryId { get; set; } = string.Empty;
+
+    public string Channel { get; set; } = string.Empty;
+
+    public string? RecipientUserId { get; set; }
+
+    public string? RecipientEmail { get; set; }
+
+    public string? RecipientPhone { get; set; }
+
+    public string? Subject { get; set; }
+
+    public string RenderedContent { get; set; } = string.Empty;
+
+    public string? Locale { get; set; }
+
+    public string? CorrelationId { get; set; }
+
+    public string IdempotencyKey { get; set; } = string.Empty;
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public DateTime? ScheduledAt { get; set; }
+
+    public DateTime? SentAt { get; set; }
+
+    public DateTime? DeliveredAt { get; set; }
+
+    public DateTime? FailedAt { get; set; }
+
+    public string? FailureReason { get; set; }
+
+    public int? RetryCount { get; set; }
+
+    public DateTime? LastRetryAt { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
 }

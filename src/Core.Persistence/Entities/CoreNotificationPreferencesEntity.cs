@@ -59,4 +59,14 @@ public class CoreNotificationPreferencesEntity
     /// Zeitpunkt der letzten Änderung (UTC).
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string RecipientUserId { get; set; } = string.Empty;
+
+    public string Scope { get; set; } = string.Empty;
+
+    public string ScopeKey { get; set; } = string.Empty;
+
+    public string PreferenceJson { get; set; } = string.Empty;
 }

@@ -34,4 +34,16 @@ public class CoreNotificationScheduleEntity
     /// Erstellungszeitpunkt (UTC).
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public string NotificationId { get; set; } = string.Empty;
+
+    public DateTime? ScheduledAt { get; set; }
+
+    public int? RetryCount { get; set; }
+
+    public DateTime? LastAttemptAt { get; set; }
+
+    public string? FailureReason { get; set; }
+
+    public Guid? TenantId { get; set; }
 }

@@ -65,4 +65,22 @@ public class CoreNotificationTemplateEntity
     /// Letzte Aktualisierung (UTC).
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string TemplateKey { get; set; } = string.Empty;
+
+    public string Locale { get; set; } = string.Empty;
+
+    public string? Subject { get; set; }
+
+    public string Body { get; set; } = string.Empty;
+
+    public string Format { get; set; } = string.Empty;
+
+    public string Source { get; set; } = string.Empty;
+
+    public string Status { get; set; } = string.Empty;
+
+    public bool? IsEnabled { get; set; }
 }

@@ -59,4 +59,20 @@ public class CorePushRegistrationEntity
     /// Letzter bekannter Aktivitaetszeitpunkt fuer den Token (UTC).
     /// </summary>
     public DateTime? LastSeenAtUtc { get; set; }
+
+    public string UserId { get; set; } = string.Empty;
+
+    public string DeviceToken { get; set; } = string.Empty;
+
+    public string Provider { get; set; } = string.Empty;
+
+    public bool? IsActive { get; set; }
+
+    public DateTime? RegisteredAt { get; set; }
+
+    public DateTime? UnregisteredAt { get; set; }
+
+    public DateTime? LastUsedAt { get; set; }
+
+    public Guid? TenantId { get; set; }
 }

@@ -99,4 +99,18 @@ public class ExternalPasswordResetTokenEntity
     /// Bis zu diesem Zeitpunkt ist die weitere Reset-Code-Eingabe gesperrt.
     /// </summary>
     public DateTime? LockedUntilUtc { get; set; }
+
+    public string Selector { get; set; } = string.Empty;
+
+    public string VerifierHash { get; set; } = string.Empty;
+
+    public string Provider { get; set; } = string.Empty;
+
+    public string? ConsumedAt { get; set; }
+
+    public string? Email { get; set; }
+
+    public Guid? PlatformUserId { get; set; }
+
+    public DateTime? ExpiresAt { get; set; }
 }

@@ -48,4 +48,10 @@ public class ExternalProfileEntity
     /// Update timestamp.
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public string EntityKey { get; set; } = string.Empty;
+
+    public string Provider { get; set; } = string.Empty;
+
+    public string ProviderId { get; set; } = string.Empty;
 }

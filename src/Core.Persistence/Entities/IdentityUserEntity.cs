@@ -78,4 +78,10 @@ public class IdentityUserEntity
     /// Letzte Aktualisierung (UTC).
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public string Email { get; set; } = string.Empty;
+
+    public string PasswordSalt { get; set; } = string.Empty;
+
+    public string Role { get; set; } = string.Empty;
 }

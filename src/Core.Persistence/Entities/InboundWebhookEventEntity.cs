@@ -48,4 +48,18 @@ public class InboundWebhookEventEntity
     /// Zeitpunkt des Empfangs des Webhook-Ereignisses (UTC).
     /// </summary>
     public DateTime ReceivedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string? IngestionStatus { get; set; }
+
+    public string WebhookConfigId { get; set; } = string.Empty;
+
+    public string WebhookName { get; set; } = string.Empty;
+
+    public string HttpMethod { get; set; } = string.Empty;
+
+    public string? ContentType { get; set; }
 }

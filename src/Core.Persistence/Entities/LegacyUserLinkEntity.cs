@@ -83,4 +83,12 @@ public class LegacyUserLinkEntity
     /// Update timestamp.
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? LegacyUserGuid { get; set; }
+
+    public Guid? PlatformUserId { get; set; }
+
+    public string? Email { get; set; }
+
+    public string Source { get; set; } = string.Empty;
 }

@@ -66,4 +66,14 @@ public class OutboxRecordEntity
     /// Creation timestamp in UTC.
     /// </summary>
     public DateTime CreatedAtUtc { get; set; }
+
+    public string Source { get; set; } = string.Empty;
+
+    public bool? IsProcessed { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public DateTime? WillBePublishedAt { get; set; }
+
+    public string TypeName { get; set; } = string.Empty;
 }

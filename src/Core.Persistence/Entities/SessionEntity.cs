@@ -44,4 +44,12 @@ public class CoreSessionEntity
     /// Optional device info associated with the session, e.g. a JSON string.
     /// </summary>
     public string? DeviceInfo { get; set; }
+
+    public string SessionToken { get; set; } = string.Empty;
+
+    public Guid? PlatformUserId { get; set; }
+
+    public DateTime? RevokedAt { get; set; }
+
+    public DateTime? ExpiresAt { get; set; }
 }

@@ -56,4 +56,20 @@ public class TenantEntity
     /// </summary>
     [Required]
     public DateTime RevisionDateTimeUtc { get; set; }
+
+    public string? Key { get; set; }
+
+    public string? ContactEmail { get; set; }
+
+    public Guid? LegacyTenantGuid { get; set; }
+
+    public string? Slug { get; set; }
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string TimezoneId { get; set; } = string.Empty;
+
+    public string LocaleKey { get; set; } = string.Empty;
+
+    public string CurrencyCode { get; set; } = string.Empty;
 }

@@ -53,4 +53,8 @@ public class UserAuthProviderEntity
     /// Update timestamp.
     /// </summary>
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? PlatformUserId { get; set; }
+
+    public string Provider { get; set; } = string.Empty;
 }

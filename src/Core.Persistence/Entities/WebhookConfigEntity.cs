@@ -58,4 +58,14 @@ public class WebhookConfigEntity
     /// Update timestamp in UTC (optional).
     /// </summary>
     public DateTime? UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string Name { get; set; } = string.Empty;
+
+    public string Url { get; set; } = string.Empty;
+
+    public string HttpMethod { get; set; } = string.Empty;
+
+    public string Description { get; set; } = string.Empty;
 }

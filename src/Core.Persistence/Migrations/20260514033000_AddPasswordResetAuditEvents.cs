@@ -1,4 +1,3 @@
-using Core.Persistence.Contexts.Core;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 

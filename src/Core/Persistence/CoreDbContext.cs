@@ -12,12 +12,7 @@ namespace Core.Persistence;
 /// </summary>
 public partial class CoreDbContext : DbContext
 {
-    public CoreDbContext(DbContextOptions<CoreDbContext> options) : base(options)
-    {
-
-    }
-
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureWebhooksFilesAndTerminology(ModelBuilder modelBuilder)
     {
         // Configure messaging entities
         modelBuilder.Entity<CoreMessageTemplateEntity>(entity =>

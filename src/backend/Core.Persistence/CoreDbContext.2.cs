@@ -1,6 +1,7 @@
 using Core.Persistence.Entities;
 using Core.Persistence.Entities.Authorization;
 using Core.Persistence.Entities.Config;
+using Core.Persistence.Entities.Jobs;
 using Core.Persistence.Entities.ProjectedListing;
 using Microsoft.EntityFrameworkCore;
 
@@ -18,30 +19,23 @@ public partial class CoreDbContext : DbContext
     public DbSet<CoreUnitOfWorkEntity> UnitsOfWork => Set<CoreUnitOfWorkEntity>();
     public DbSet<CoreCorrelationLinkEntity> CorrelationLinks => Set<CoreCorrelationLinkEntity>();
     public DbSet<CorePermissionDefinitionEntity> PermissionDefinitions => Set<CorePermissionDefinitionEntity>();
-    public DbSet<CoreRoleEntity> Roles => Set<CoreRoleEntity>();
     public DbSet<CoreRolePermissionEntity> RolePermissions => Set<CoreRolePermissionEntity>();
-    public DbSet<CoreGrantEntity> Grants => Set<CoreGrantEntity>();
     public DbSet<CoreAssignmentRuleEntity> AssignmentRules => Set<CoreAssignmentRuleEntity>();
     public DbSet<CoreConfigNamespaceEntity> ConfigNamespaces => Set<CoreConfigNamespaceEntity>();
     public DbSet<CoreConfigurationEntryEntity> ConfigurationEntries => Set<CoreConfigurationEntryEntity>();
-    public DbSet<CoreFeatureFlagEntity> FeatureFlags => Set<CoreFeatureFlagEntity>();
     public DbSet<CoreSecretEntryEntity> SecretEntries => Set<CoreSecretEntryEntity>();
     public DbSet<CoreCredentialReferenceEntity> CredentialReferences => Set<CoreCredentialReferenceEntity>();
     public DbSet<CoreTrustAnchorEntity> TrustAnchors => Set<CoreTrustAnchorEntity>();
     public DbSet<CoreKeyMaterialReferenceEntity> KeyMaterialReferences => Set<CoreKeyMaterialReferenceEntity>();
     public DbSet<CoreRolloutDecisionEntity> RolloutDecisions => Set<CoreRolloutDecisionEntity>();
     public DbSet<IdentityAccountEntity> IdentityAccounts => Set<IdentityAccountEntity>();
-    public DbSet<IdentityUserEntity> IdentityUsers => Set<IdentityUserEntity>();
-    public DbSet<TenantEntity> Tenants => Set<TenantEntity>();
     public DbSet<TenantMembershipEntity> TenantMemberships => Set<TenantMembershipEntity>();
     public DbSet<ClassificationNodeEntity> ClassificationNodes => Set<ClassificationNodeEntity>();
     public DbSet<ClassificationNodeAliasEntity> ClassificationNodeAliases => Set<ClassificationNodeAliasEntity>();
     public DbSet<SpecModuleDefinitionEntity> SpecModuleDefinitions => Set<SpecModuleDefinitionEntity>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureJobsAndAuthorization(ModelBuilder modelBuilder)
     {
-        base.OnModelCreating(modelBuilder);
-
         modelBuilder.Entity<CoreJobEntity>(entity =>
         {
             entity.ToTable("core_jobs");

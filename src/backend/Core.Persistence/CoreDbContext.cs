@@ -8,11 +8,6 @@ namespace Core.Persistence
     /// </summary>
     public partial class CoreDbContext : DbContext
     {
-        public CoreDbContext(DbContextOptions<CoreDbContext> options)
-            : base(options)
-        {
-        }
-
         // DataPoints
         public DbSet<CoreDataPointCategoryEntity> DataPointCategories { get; set; } = null!;
         public DbSet<CoreDataPointAttributeEntity> DataPointAttributes { get; set; } = null!;
@@ -29,12 +24,9 @@ namespace Core.Persistence
         public DbSet<CoreNotificationTemplateEntity> NotificationTemplates { get; set; } = null!;
 
         // Outbox
-        public DbSet<OutboxRecordEntity> OutboxRecords { get; set; } = null!;
 
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private static void ConfigureOutboxAndNotifications(ModelBuilder modelBuilder)
         {
-            base.OnModelCreating(modelBuilder);
-
             modelBuilder.Entity<OutboxRecordEntity>(entity =>
             {
                 entity.ToTable("outbox_records", "outbox");

@@ -14,22 +14,18 @@ public partial class CoreDbContext : DbContext
     private static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web);
 
     public CoreDbContext(DbContextOptions<CoreDbContext> options, IConfiguration configuration)
-        : base(options)
+        : this(options)
     {
         _ = configuration;
     }
 
-    public DbSet<AutomationEventEntity> AutomationEvents => Set<AutomationEventEntity>();
 
     public DbSet<AutomationNotificationRuleEntity> AutomationNotificationRules => Set<AutomationNotificationRuleEntity>();
 
-    public DbSet<AutomationScheduledJobEntity> AutomationScheduledJobs => Set<AutomationScheduledJobEntity>();
 
-    public DbSet<AutomationAuditLogEntity> AutomationAuditLogs => Set<AutomationAuditLogEntity>();
 
-    public DbSet<AuditLogEntity> AuditLogs => Set<AuditLogEntity>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureAutomation(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<AutomationEventEntity>(entity =>
         {

@@ -9,18 +9,14 @@ using Microsoft.EntityFrameworkCore;
 // ReSharper disable once CheckNamespace
 namespace Core.Persistence;
 
-public class CoreDbContext(DbContextOptions<CoreDbContext> options) : DbContext(options)
+public partial class CoreDbContext : DbContext
 {
     public DbSet<UserEntity> CoreAccounts { get; set; }
     public DbSet<CoreIdentityPersonEntity> CoreIdentityPeople { get;  set; }
     public DbSet<CoreIdentityTenantEntity> CoreIdentityTenants { get;  set; }
-    public DbSet<CoreIdentityMembershipEntity> CoreIdentityMemberships { get;  set; }
-    public DbSet<CoreIdentityRoleEntity> CoreIdentityRoles { get;  set; }
-    public DbSet<CoreIdentityPermissionEntity> CoreIdentityPermissions { get;  set; }
-    public DbSet<UserAuthProviderEntity> UserAuthProviders { get; set; }
     public DbSet<EventKindEntity> CoreEventKinds { get; set; }
     public DbSet<EventSourceEntity> CoreEventSources { get; set; }
-    public DbSet<EventEntity> CoreEvents { get; set; }
+    public DbSet<EventEntity> CoreCalendarEvents { get; set; }
     public DbSet<EventAttachmentEntity> CoreEventAttachments { get; set; }
     public DbSet<ActivityKindEntity> CoreActivityKinds { get; set; }
     public DbSet<ActivityWorkstreamEntity> CoreActivityWorkstreams { get; set; }
@@ -32,7 +28,7 @@ public class CoreDbContext(DbContextOptions<CoreDbContext> options) : DbContext(
     
     public DbSet<MetricEntity> CoreMetrics { get; set; }
     
-      protected override void OnModelCreating(ModelBuilder modelBuilder)
+      private static void ConfigureEventsAndActivities(ModelBuilder modelBuilder)
         {
             modelBuilder.HasPostgresExtension("pgcrypto");
             modelBuilder.HasPostgresExtension("uuid-ossp");

@@ -7,11 +7,8 @@ namespace Core.Persistence;
 public partial class CoreDbContext : DbContext
 {
     public DbSet<CoreEventEntity> Events => Set<CoreEventEntity>();
-    public DbSet<LegacyUserLinkEntity> LegacyUserLinks => Set<LegacyUserLinkEntity>();
-    public DbSet<ConsumerIdentityLinkEntity> ConsumerIdentityLinks => Set<ConsumerIdentityLinkEntity>();
-    public DbSet<AutomationRuleEntity> AutomationRules => Set<AutomationRuleEntity>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureIdentityEventsAndLinks(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<CoreEventEntity>(entity =>
         {

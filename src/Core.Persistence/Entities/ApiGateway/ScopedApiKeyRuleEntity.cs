@@ -22,5 +22,11 @@ namespace Core.Persistence.Entities.ApiGateway
         public DateTime UpdatedAtUtc { get; set; }
 
         public ApiKeyEntity? ApiKey { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public Guid? ApiKeyId { get; set; }
+
+        public int? SortOrder { get; set; }
     }
 }

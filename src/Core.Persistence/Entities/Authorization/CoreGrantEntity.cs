@@ -25,5 +25,19 @@ namespace Core.Persistence.Entities.Authorization
         public CoreRoleEntity? Role { get; set; }
 
         public TenantEntity? Tenant { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public string Subject { get; set; } = string.Empty;
+
+        public Guid? RoleId { get; set; }
+
+        public bool? IsActive { get; set; }
+
+        public DateTime? ExpiresAt { get; set; }
+
+        public string ScopeKind { get; set; } = string.Empty;
+
+        public string? PolicyId { get; set; }
     }
 }

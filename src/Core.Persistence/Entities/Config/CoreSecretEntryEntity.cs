@@ -24,5 +24,13 @@ namespace Core.Persistence.Entities.Config
         public DateTime CreatedAtUtc { get; set; }
 
         public DateTime? UpdatedAtUtc { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public string SecretName { get; set; } = string.Empty;
+
+        public string OwnerDomain { get; set; } = string.Empty;
+
+        public string? MetadataJson { get; set; }
     }
 }

@@ -26,5 +26,15 @@ namespace Core.Persistence.Entities.Features
         public DateTime CreatedAtUtc { get; set; }
 
         public DateTime UpdatedAtUtc { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public string FlagKey { get; set; } = string.Empty;
+
+        public string Category { get; set; } = string.Empty;
+
+        public bool? IsActive { get; set; }
+
+        public string OwnerDomain { get; set; } = string.Empty;
     }
 }

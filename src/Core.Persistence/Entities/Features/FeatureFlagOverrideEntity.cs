@@ -21,5 +21,15 @@ namespace Core.Persistence.Entities.Features
         public string? ValueJson { get; set; }
 
         public DateTime CreatedAtUtc { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public Guid? FeatureFlagId { get; set; }
+
+        public string? ProductKey { get; set; }
+
+        public Guid? TargetUserId { get; set; }
+
+        public bool? IsActive { get; set; }
     }
 }

@@ -9,17 +9,12 @@ namespace Core.Persistence;
 
 public partial class CoreDbContext : DbContext
 {
-    public DbSet<FeatureFlagEntity> FeatureFlags => Set<FeatureFlagEntity>();
-    public DbSet<FeatureFlagOverrideEntity> FeatureFlagOverrides => Set<FeatureFlagOverrideEntity>();
-    public DbSet<FeatureExposureEntity> FeatureExposures => Set<FeatureExposureEntity>();
 
     public DbSet<SettingEntity> Settings => Set<SettingEntity>();
-    public DbSet<ApiKeyEntity> ApiKeys => Set<ApiKeyEntity>();
-    public DbSet<ScopedApiKeyRuleEntity> ScopedApiKeyRules => Set<ScopedApiKeyRuleEntity>();
     public DbSet<SlugEntity> Slugs => Set<SlugEntity>();
     public DbSet<SlugRedirectEntity> SlugRedirects => Set<SlugRedirectEntity>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureApiGatewayAndFeatures(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<ApiKeyEntity>(entity =>
         {

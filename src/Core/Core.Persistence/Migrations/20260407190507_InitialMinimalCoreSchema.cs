@@ -7,12 +7,9 @@ using Microsoft.EntityFrameworkCore.Migrations;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace Core.Persistence.Migrations;
-[DbContext(typeof(CoreDbContext))]
-[Migration("20260407190507_InitialMinimalCoreSchema")]
 public partial class InitialMinimalCoreSchema : Migration
 {
-    /// <inheritdoc />
-    protected override void Up(MigrationBuilder migrationBuilder)
+    private static void CreateGrants(MigrationBuilder migrationBuilder)
     {
         migrationBuilder.CreateTable(
             name: "grants",

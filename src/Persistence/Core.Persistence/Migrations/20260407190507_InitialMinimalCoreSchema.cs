@@ -11,13 +11,13 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace Core.Persistence.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CoreDbContext))]
-    [Migration("20260407190507_InitialMinimalCoreSchema")]
     public partial class InitialMinimalCoreSchema : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            CreateGrants(migrationBuilder);
+
             migrationBuilder.CreateTable(
                 name: "tenants",
                 columns: table => new
@@ -93,6 +93,8 @@ namespace Core.Persistence.Migrations
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            DropCoreTables(migrationBuilder);
+
             migrationBuilder.DropTable(
                 name: "secret_entries");
 

@@ -5,20 +5,13 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 
 namespace Core.Persistence;
 
-public class CoreDbContext : DbContext
+public partial class CoreDbContext : DbContext
 {
     public DbSet<CoreSessionEntity> Sessions => Set<CoreSessionEntity>();
 
-    public DbSet<ExternalPasswordResetTokenEntity> ExternalPasswordResetTokens => Set<ExternalPasswordResetTokenEntity>();
 
-    public DbSet<ExternalProfileEntity> ExternalProfiles => Set<ExternalProfileEntity>();
 
-    public CoreDbContext(DbContextOptions<CoreDbContext> options)
-        : base(options)
-    {
-    }
-
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureIdentitySessions(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<ExternalPasswordResetTokenEntity>(entity =>
         {

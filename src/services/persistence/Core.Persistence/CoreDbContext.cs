@@ -15,10 +15,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Core.Persistence;
 
-public class CoreDbContext(
-    DbContextOptions<CoreDbContext> options,
-    ICoreMetricsService? metricsService = null)
-    : DbContext(options)
+public partial class CoreDbContext : DbContext
 {
     public DbSet<EnvironmentEntity> Environments => Set<EnvironmentEntity>();
     public DbSet<ApiCredentialEntity> ApiCredentials => Set<ApiCredentialEntity>();
@@ -41,7 +38,6 @@ public class CoreDbContext(
     public DbSet<MessageTagEntity> MessageTags => Set<MessageTagEntity>();
     public DbSet<MessageCustomFieldEntity> MessageCustomFields => Set<MessageCustomFieldEntity>();
     public DbSet<MessageAuditEntryEntity> MessageAuditEntries => Set<MessageAuditEntryEntity>();
-    public DbSet<CoreJobEntity> Jobs => Set<CoreJobEntity>();
     public DbSet<CoreDeadLetterJobEntity> DeadLetterJobs => Set<CoreDeadLetterJobEntity>();
     public DbSet<CoreRecurringJobEntity> RecurringJobs => Set<CoreRecurringJobEntity>();
     public DbSet<ReconciliationMatchEntity> ReconciliationMatches => Set<ReconciliationMatchEntity>();
@@ -65,7 +61,6 @@ public class CoreDbContext(
     public DbSet<AccessReminderJobEntity> AccessReminderJobs => Set<AccessReminderJobEntity>();
     public DbSet<AccessReminderTargetEntity> AccessReminderTargets => Set<AccessReminderTargetEntity>();
     public DbSet<AccessReminderDeliveryAttemptEntity> AccessReminderDeliveryAttempts => Set<AccessReminderDeliveryAttemptEntity>();
-    public DbSet<RoleEntity> Roles => Set<RoleEntity>();
     public DbSet<CapabilityEntity> Capabilities => Set<CapabilityEntity>();
     public DbSet<RoleCapabilityEntity> RoleCapabilities => Set<RoleCapabilityEntity>();
     public DbSet<ExternalPrincipalEntity> ExternalPrincipals => Set<ExternalPrincipalEntity>();
@@ -75,12 +70,11 @@ public class CoreDbContext(
     public DbSet<SecurityRefreshTokenEntity> SecurityRefreshTokens => Set<SecurityRefreshTokenEntity>();
     public DbSet<TechnicalValidationResultEntity> TechnicalValidationResults => Set<TechnicalValidationResultEntity>();
     public DbSet<TechnicalValidationErrorEntity> TechnicalValidationErrors => Set<TechnicalValidationErrorEntity>();
-    public DbSet<TenantTerminologyEntity> TenantTerminologies => Set<TenantTerminologyEntity>();
     public DbSet<TerminologyBindingRuleEntity> TerminologyBindingRules => Set<TerminologyBindingRuleEntity>();
     public DbSet<TerminologyAuditEntryEntity> TerminologyAuditEntries => Set<TerminologyAuditEntryEntity>();
     public DbSet<TerminologyVersionEntity> TerminologyVersions => Set<TerminologyVersionEntity>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureJobsAndTerminology(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<CoreJobEntity>(entity =>
         {

@@ -11,8 +11,7 @@ namespace Core.Persistence.Migrations
 {
     public partial class InitialMinimalCoreSchema : Migration
     {
-        /// <inheritdoc />
-        protected override void Down(MigrationBuilder migrationBuilder)
+        private static void DropCoreTables(MigrationBuilder migrationBuilder)
         {
             migrationBuilder.DropTable(
                 name: "configuration_entries",

@@ -8,46 +8,19 @@ namespace Core.Persistence.Entities;
 [Microsoft.EntityFrameworkCore.Index(nameof(IndexName), nameof(Status))]
 [Microsoft.EntityFrameworkCore.Index(nameof(TenantUid), nameof(ProductArea))]
 [Microsoft.EntityFrameworkCore.Index(nameof(CreatedAtUtc))]
-public class CoreIndexingJobEntity
+public partial class CoreIndexingJobEntity
 {
-    [System.ComponentModel.DataAnnotations.Key]
-    public Guid JobUid { get; set; }
-
-    [System.ComponentModel.DataAnnotations.Required]
-    [System.ComponentModel.DataAnnotations.MaxLength(128)]
-    public string IndexName { get; set; } = string.Empty;
-
     [System.ComponentModel.DataAnnotations.Required]
     public Guid EntityTypeUid { get; set; } = Guid.Empty;
 
     [System.ComponentModel.DataAnnotations.Required]
     public Guid EntityUid { get; set; } = Guid.Empty;
 
-    public Guid? TenantUid { get; set; }
-
-    [System.ComponentModel.DataAnnotations.MaxLength(64)]
-    public string? ProductArea { get; set; }
-
-    [System.ComponentModel.DataAnnotations.Required]
-    [System.ComponentModel.DataAnnotations.MaxLength(64)]
-    public string Operation { get; set; } = string.Empty;
-
-    // JSON payload for the indexing document/event
-    [System.ComponentModel.DataAnnotations.Required]
-    [System.ComponentModel.DataAnnotations.MaxLength(2000000)]
-    public string PayloadJson { get; set; } = string.Empty;
-
-    [System.ComponentModel.DataAnnotations.Required]
-    [System.ComponentModel.DataAnnotations.MaxLength(50)]
-    public string Status { get; set; } = string.Empty;
-
     [System.ComponentModel.DataAnnotations.Range(0, 100)]
     public int AttemptCount { get; set; } = 0;
 
     [System.ComponentModel.DataAnnotations.MaxLength(2000)]
     public string? LastError { get; set; }
-
-    public DateTime CreatedAtUtc { get; set; } = DateTime.UtcNow;
 
     public DateTime? DispatchedAtUtc { get; set; }
 

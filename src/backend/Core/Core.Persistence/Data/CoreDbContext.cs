@@ -6,10 +6,8 @@ namespace Core.Persistence;
 
 public partial class CoreDbContext : DbContext
 {
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private static void ConfigureAuthorizationAndReporting(ModelBuilder modelBuilder)
     {
-        base.OnModelCreating(modelBuilder);
-
         #region ############## 1. Authorization: Roles ##############
 
         modelBuilder.Entity<CoreRoleEntity>(entity =>

@@ -7,7 +7,7 @@ namespace Core.Persistence.Entities.Localization;
 /// EF Core entity for individual localization resources with validation and relationship management.
 /// </summary>
 [Microsoft.EntityFrameworkCore.Index(nameof(ProductArea), nameof(Key), nameof(LanguageCode), IsUnique = true)]
-public class LocalizationResourceEntity
+public partial class LocalizationResourceEntity
 {
     [System.ComponentModel.DataAnnotations.Key]
     public Guid ResourceUid { get; set; }
@@ -48,6 +48,20 @@ public class LocalizationResourceEntity
     /// Gets whether this resource has placeholders defined.
     /// </summary>
     public bool HasPlaceholders => !string.IsNullOrWhiteSpace(PlaceholdersJson);
+
+    public string ResourceScope { get; set; } = string.Empty;
+
+    public Guid? TenantId { get; set; }
+
+    public string CultureCode { get; set; } = string.Empty;
+
+    public string ResourceType { get; set; } = string.Empty;
+
+    public string ResourceKey { get; set; } = string.Empty;
+
+    public string TranslatedValue { get; set; } = string.Empty;
+
+    public string Status { get; set; } = string.Empty;
 }
 
 public static class LocalizationResourceEntityConfiguration

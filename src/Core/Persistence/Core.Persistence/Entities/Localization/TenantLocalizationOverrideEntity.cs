@@ -7,7 +7,7 @@ namespace Core.Persistence.Entities.Localization;
 /// EF Core entity for tenant-specific localization overrides with validation and audit tracking.
 /// </summary>
 [Microsoft.EntityFrameworkCore.Index(nameof(TenantUid), nameof(ProductArea), nameof(Key), nameof(LanguageCode), IsUnique = true)]
-public class TenantLocalizationOverrideEntity
+public partial class TenantLocalizationOverrideEntity
 {
     [System.ComponentModel.DataAnnotations.Key]
     public Guid OverrideUid { get; set; }
@@ -61,7 +61,17 @@ public class TenantLocalizationOverrideEntity
     /// <summary>
     /// Gets the resource identifier for this override.
     /// </summary>
-    public string ResourceKey => $"{ProductArea}.{Key}";
+    public string ResourceKey { get => $"{ProductArea}.{Key}"; private set { } }
+
+    public Guid? TenantId { get; set; }
+
+    public string CultureCode { get; set; } = string.Empty;
+
+    public string ResourceType { get; set; } = string.Empty;
+
+    public string OverriddenValue { get; set; } = string.Empty;
+
+    public string Status { get; set; } = string.Empty;
 }
 
 public static class TenantLocalizationOverrideEntityConfiguration

@@ -8,7 +8,7 @@ namespace Core.Persistence.Entities.Versioning;
 /// </summary>
 [Microsoft.EntityFrameworkCore.Index(nameof(VersionKey), IsUnique = true)]
 [Microsoft.EntityFrameworkCore.Index(nameof(Status))]
-public class ApiVersionEntity
+public partial class ApiVersionEntity
 {
     [System.ComponentModel.DataAnnotations.Key]
     public Guid VersionUid { get; set; }
@@ -75,6 +75,16 @@ public class ApiVersionEntity
     /// Gets the date when deprecation notices should begin.
     /// </summary>
     public DateTimeOffset? DeprecationStartDateUtc => SunsetDateUtc?.AddDays(-DeprecationNoticePeriodInDays);
+
+    public string TerminologyApiVersion { get; set; } = string.Empty;
+
+    public string ApiContractVersion { get; set; } = string.Empty;
+
+    public string ShimVersion { get; set; } = string.Empty;
+
+    public string ContractDescriptionJson { get; set; } = string.Empty;
+
+    public string? Description { get; set; }
 }
 
 public static class ApiVersionEntityConfiguration

@@ -7,7 +7,7 @@ namespace Core.Persistence.Entities.Versioning;
 /// EF Core entity for client-specific API version pins with validation.
 /// </summary>
 [Microsoft.EntityFrameworkCore.Index(nameof(ClientId), IsUnique = true)]
-public class ClientVersionPinEntity
+public partial class ClientVersionPinEntity
 {
     [System.ComponentModel.DataAnnotations.Key]
     public Guid PinUid { get; set; }
@@ -55,6 +55,12 @@ public class ClientVersionPinEntity
     /// Gets whether this is a temporary pin (has expiration).
     /// </summary>
     public bool IsTemporary => HasExpiration;
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? EffectiveVersionId { get; set; }
+
+    public string PinStrategy { get; set; } = string.Empty;
 }
 
 public static class ClientVersionPinEntityConfiguration

@@ -7,7 +7,7 @@ namespace Core.Persistence.Entities.Versioning;
 /// EF Core entity for tenant-specific API version pins with validation.
 /// </summary>
 [Microsoft.EntityFrameworkCore.Index(nameof(TenantUid), nameof(ProductArea), IsUnique = true)]
-public class TenantVersionPinEntity
+public partial class TenantVersionPinEntity
 {
     [System.ComponentModel.DataAnnotations.Key]
     public Guid PinUid { get; set; }
@@ -53,6 +53,12 @@ public class TenantVersionPinEntity
     /// Gets whether this is a permanent pin.
     /// </summary>
     public bool IsPermanent => !HasExpiration;
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? EffectiveVersionId { get; set; }
+
+    public string PinStrategy { get; set; } = string.Empty;
 }
 
 public static class TenantVersionPinEntityConfiguration

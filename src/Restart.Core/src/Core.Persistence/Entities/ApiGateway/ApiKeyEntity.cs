@@ -39,5 +39,19 @@ namespace Core.Persistence.Entities.ApiGateway
         public DateTime? RevokedAtUtc { get; set; }
 
         public DateTime? LastUsedAtUtc { get; set; }
+
+        public Guid? TenantId { get; set; }
+
+        public string Name { get; set; } = string.Empty;
+
+        public string KeyHash { get; set; } = string.Empty;
+
+        public string CreatedByUserId { get; set; } = string.Empty;
+
+        public string CategoryMode { get; set; } = string.Empty;
+
+        public string DefaultAction { get; set; } = string.Empty;
+
+        public string KeyPrefix { get; set; } = string.Empty;
     }
 }

@@ -14,4 +14,12 @@ public class ExperimentAssignmentEntity
     [Required][MaxLength(100)] public string VariantKey { get; set; } = string.Empty;
 
     public System.DateTime AssignedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? ExperimentId { get; set; }
+
+    public string? SubjectKey { get; set; }
+
+    public DateTime? AssignedAt { get; set; }
 }

@@ -18,4 +18,16 @@ public class ExperimentEntity
 
     public DateTime CreatedAtUtc { get; set; }
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string FlagKey { get; set; } = string.Empty;
+
+    public string Name { get; set; } = string.Empty;
+
+    public DateTime? StartsAt { get; set; }
+
+    public DateTime? EndsAt { get; set; }
+
+    public string? AudienceJson { get; set; }
 }

@@ -19,4 +19,14 @@ public class FeatureExposureEntity
 
     // JSON metadata (browser/device/referrer)
     [MaxLength(2000)] public string? MetadataJson { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? FeatureFlagId { get; set; }
+
+    public string? ProductKey { get; set; }
+
+    public DateTime? ExposedAt { get; set; }
+
+    public Guid? CorrelationId { get; set; }
 }

@@ -22,4 +22,20 @@ public class CoreIdentityMembershipEntity
     public string ProductAreasJson { get; set; }
 
     public DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public Guid? UserId { get; set; }
+
+    public string RoleCode { get; set; } = string.Empty;
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string MemberType { get; set; } = string.Empty;
+
+    public string? LegacyMemberGuid { get; set; }
+
+    public string ScopeType { get; set; } = string.Empty;
+
+    public string? ScopeSelector { get; set; }
 }

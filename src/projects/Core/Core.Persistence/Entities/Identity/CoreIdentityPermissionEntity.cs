@@ -13,4 +13,16 @@ public class CoreIdentityPermissionEntity
     public string Description { get; set; }
 
     public DateTime CreatedAtUtc { get; set; }
+
+    public string RoleScope { get; set; } = string.Empty;
+
+    public Guid? TenantId { get; set; }
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string DisplayName { get; set; } = string.Empty;
+
+    public string? RiskLevel { get; set; }
+
+    public string LegacyRoleSource { get; set; } = string.Empty;
 }

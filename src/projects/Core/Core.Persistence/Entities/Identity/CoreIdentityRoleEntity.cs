@@ -16,4 +16,18 @@ public class CoreIdentityRoleEntity
     public string PermissionsJson { get; set; }
 
     public DateTime CreatedAtUtc { get; set; }
+
+    public string RoleScope { get; set; } = string.Empty;
+
+    public string RoleCode { get; set; } = string.Empty;
+
+    public Guid? TenantId { get; set; }
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string DisplayName { get; set; } = string.Empty;
+
+    public string? RoleClassification { get; set; }
+
+    public string LegacyRoleSource { get; set; } = string.Empty;
 }

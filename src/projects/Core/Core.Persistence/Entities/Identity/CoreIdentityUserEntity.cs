@@ -24,4 +24,20 @@ public class CoreIdentityUserEntity
 
     public DateTime CreatedAtUtc { get; set; }
     public DateTime? UpdatedAtUtc { get; set; }
+
+    public string Email { get; set; } = string.Empty;
+
+    public Guid? LegacyUserGuid { get; set; }
+
+    public string PlatformRole { get; set; } = string.Empty;
+
+    public string StatusCode { get; set; } = string.Empty;
+
+    public string PasswordHash { get; set; } = string.Empty;
+
+    public string PasswordSalt { get; set; } = string.Empty;
+
+    public string? FirstName { get; set; }
+
+    public string? LastName { get; set; }
 }

@@ -27,4 +27,20 @@ public class CoreDeadLetterJobEntity
 
     public System.DateTime CreatedAtUtc { get; set; }
     public System.DateTime FailedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? ArchivedAt { get; set; }
+
+    public string? DedupKey { get; set; }
+
+    public string HandlerKind { get; set; } = string.Empty;
+
+    public string FinalStatus { get; set; } = string.Empty;
+
+    public string Role { get; set; } = string.Empty;
+
+    public string ScopeTenantIdText { get; set; } = string.Empty;
+
+    public string ArchivalReason { get; set; } = string.Empty;
 }

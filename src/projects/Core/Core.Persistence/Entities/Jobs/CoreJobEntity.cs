@@ -54,4 +54,28 @@ public class CoreJobEntity
     public System.DateTime UpdatedAtUtc { get; set; }
     public System.DateTime? LockedAtUtc { get; set; }
     [MaxLength(500)] public string? LockedByWorkerId { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string? DedupKey { get; set; }
+
+    public Guid? RunnerId { get; set; }
+
+    public string HandlerKind { get; set; } = string.Empty;
+
+    public string Role { get; set; } = string.Empty;
+
+    public string ScopeTenantIdText { get; set; } = string.Empty;
+
+    public Guid JobGuid { get; set; }
+
+    public Guid Id { get; set; }
+
+    public string Queue { get; set; } = string.Empty;
+
+    public string? CorrelationId { get; set; }
+
+    public string? IdempotencyKey { get; set; }
+
+    public DateTime? AvailableAtUtc { get; set; }
 }

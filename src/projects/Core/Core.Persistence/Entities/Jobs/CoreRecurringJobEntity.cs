@@ -28,4 +28,18 @@ public class CoreRecurringJobEntity
 
     public System.DateTime CreatedAtUtc { get; set; }
     public System.DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string Role { get; set; } = string.Empty;
+
+    public string HandlerKind { get; set; } = string.Empty;
+
+    public string StepPayloadJson { get; set; } = string.Empty;
+
+    public string AllowedStatesText { get; set; } = string.Empty;
+
+    public string ScopeTenantIdText { get; set; } = string.Empty;
+
+    public string? LastDispatchStatus { get; set; }
 }

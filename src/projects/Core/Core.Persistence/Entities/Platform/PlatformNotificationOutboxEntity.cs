@@ -24,6 +24,16 @@ public sealed class PlatformNotificationOutboxEntity
     public int AttemptCount { get; set; }
     public long? LegacyProductRowId { get; set; }
     public TenantEntity Tenant { get; set; }
+
+    public DateTime? NextAttemptAt { get; set; }
+
+    public string IdempotencyKey { get; set; } = string.Empty;
+
+    public string TemplateKey { get; set; } = string.Empty;
+
+    public string RecipientAddress { get; set; } = string.Empty;
+
+    public string? ActiveIdempotencyKey { get; set; }
 }
 
 public sealed class ContactIntakeQueueEntity
@@ -41,6 +51,14 @@ public sealed class ContactIntakeQueueEntity
     public DateTime CreatedAtUtc { get; set; }
     public DateTime UpdatedAtUtc { get; set; }
     public DateTime? ProcessedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string SourceQuoteId { get; set; } = string.Empty;
+
+    public string CorrelationId { get; set; } = string.Empty;
+
+    public string IdempotencyKey { get; set; } = string.Empty;
 }
 
 public sealed class BillingCheckoutSessionEntity
@@ -57,6 +75,16 @@ public sealed class BillingCheckoutSessionEntity
     [Required][MaxLength(64)] public string Status { get; set; } = "Ready";
     public DateTime CreatedAtUtc { get; set; }
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string CheckoutSessionId { get; set; } = string.Empty;
+
+    public string RequestedByUserId { get; set; } = string.Empty;
+
+    public string MetadataJson { get; set; } = string.Empty;
 }
 
 public sealed class BillingSubscriptionStateEntity
@@ -72,6 +100,16 @@ public sealed class BillingSubscriptionStateEntity
     [Required][MaxLength(128)] public string LastEventType { get; set; } = "none";
     public DateTime CreatedAtUtc { get; set; }
     public DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? ActivatedAt { get; set; }
+
+    public string SubscriptionStateId { get; set; } = string.Empty;
+
+    public string SourceSignal { get; set; } = string.Empty;
+
+    public string MetadataJson { get; set; } = string.Empty;
 }
 
 public sealed class BillingProcessedWebhookEventEntity
@@ -83,4 +121,14 @@ public sealed class BillingProcessedWebhookEventEntity
     [MaxLength(256)] public string TenantUid { get; set; }
     [MaxLength(128)] public string PayloadHash { get; set; }
     public DateTime ProcessedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? ProcessedAt { get; set; }
+
+    public string ExternalEventId { get; set; } = string.Empty;
+
+    public string? ExternalReference { get; set; }
+
+    public string PayloadJson { get; set; } = string.Empty;
 }

@@ -21,4 +21,20 @@ public class AnalyticsEventEntity
     public string? PayloadJson { get; set; }
 
     public System.DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string Category { get; set; } = string.Empty;
+
+    public DateTime? CreatedAt { get; set; }
+
+    public string? SourceEntityType { get; set; }
+
+    public string? SourceEntityId { get; set; }
+
+    public string ExternalFactId { get; set; } = string.Empty;
+
+    public string MetricKey { get; set; } = string.Empty;
+
+    public string? CorrelationId { get; set; }
 }

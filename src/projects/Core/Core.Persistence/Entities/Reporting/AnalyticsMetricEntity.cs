@@ -23,4 +23,20 @@ public class AnalyticsMetricEntity
     public string? DimensionsJson { get; set; }
 
     public System.DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public DateTime? PeriodStartUtc { get; set; }
+
+    public DateTime? PeriodEndUtc { get; set; }
+
+    public string Category { get; set; } = string.Empty;
+
+    public string RetentionClass { get; set; } = string.Empty;
+
+    public DateTime? GeneratedAt { get; set; }
+
+    public string AggregationKind { get; set; } = string.Empty;
+
+    public string? FilterJson { get; set; }
 }

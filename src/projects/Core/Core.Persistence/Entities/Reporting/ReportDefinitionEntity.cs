@@ -31,4 +31,18 @@ public class ReportDefinitionEntity
 
     public System.DateTime CreatedAtUtc { get; set; }
     public System.DateTime UpdatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string ReportDefinitionId { get; set; } = string.Empty;
+
+    public string DefinitionCategory { get; set; } = string.Empty;
+
+    public bool SupportsScheduling { get; set; }
+
+    public string OutputKind { get; set; } = string.Empty;
+
+    public string? InputContractJson { get; set; }
+
+    public string? OutputContractJson { get; set; }
 }

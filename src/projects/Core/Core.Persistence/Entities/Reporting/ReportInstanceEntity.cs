@@ -20,4 +20,20 @@ public class ReportInstanceEntity
     public string Status { get; set; } = "pending"; // pending, running, completed, failed
 
     public System.DateTime CreatedAtUtc { get; set; }
+
+    public Guid? TenantId { get; set; }
+
+    public string ReportDefinitionId { get; set; } = string.Empty;
+
+    public DateTime? GeneratedAt { get; set; }
+
+    public string ReportInstanceId { get; set; } = string.Empty;
+
+    public string? FilterSummaryJson { get; set; }
+
+    public string OutputKind { get; set; } = string.Empty;
+
+    public bool IsPreliminary { get; set; }
+
+    public string? SourceFreshness { get; set; }
 }

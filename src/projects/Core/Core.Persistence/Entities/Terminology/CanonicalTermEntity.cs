@@ -29,4 +29,10 @@ public class CanonicalTermEntity
     public string? DefaultSynonymsJson { get; set; }
 
     public System.DateTime CreatedAtUtc { get; set; }
+
+    public string Key { get; set; } = string.Empty;
+
+    public string DefaultValue { get; set; } = string.Empty;
+
+    public string? Description { get; set; }
 }

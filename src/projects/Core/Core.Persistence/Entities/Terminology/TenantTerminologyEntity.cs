@@ -36,4 +36,12 @@ public class TenantTerminologyEntity
 
     public System.DateTime CreatedAtUtc { get; set; }
     public System.DateTime UpdatedAtUtc { get; set; }
+
+    public string Key { get; set; } = string.Empty;
+
+    public string Value { get; set; } = string.Empty;
+
+    public Guid? TenantId { get; set; }
+
+    public bool? IsDeleted { get; set; }
 }

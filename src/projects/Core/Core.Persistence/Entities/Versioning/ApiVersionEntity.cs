@@ -2,18 +2,8 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Core.Persistence.Entities.Versioning;
 
-public class ApiVersionEntity
+public partial class ApiVersionEntity
 {
-    public System.Guid VersionUid { get; set; }
-
-    [Required]
-    [MaxLength(50)]
-    public string VersionKey { get; set; } = string.Empty;
-
-    [Required]
-    [MaxLength(50)]
-    public string Status { get; set; } = "active";
-
     public System.DateTime? ReleaseDate { get; set; }
 
     public System.DateTime? DeprecationDate { get; set; }

@@ -1,0 +1,10 @@
+namespace Core.Persistence.Entities.Activities;
+
+public class ActivityKindEntity
+{
+    public Guid ActivityKindUid { get; set; }
+
+    public string? ActivityKindKey { get; set; }
+
+    public ICollection<ActivityEntity> Activities { get; set; } = new List<ActivityEntity>();
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Audit;
+
+public class AuditRecordEntity
+{
+    [Key]
+    public Guid AuditRecordUid { get; set; }
+}

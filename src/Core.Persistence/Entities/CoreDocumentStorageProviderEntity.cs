@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities;
+
+public class CoreDocumentStorageProviderEntity
+{
+    [Key]
+    public Guid CoreDocumentStorageProviderUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities;
+
+public class CoreDocumentTemplateEntity
+{
+    [Key]
+    public Guid CoreDocumentTemplateUid { get; set; }
+}

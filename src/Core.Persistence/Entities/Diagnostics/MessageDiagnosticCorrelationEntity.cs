@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Diagnostics;
+
+public class MessageDiagnosticCorrelationEntity
+{
+    [Key]
+    public Guid MessageDiagnosticCorrelationUid { get; set; }
+}

@@ -1,0 +1,18 @@
+namespace Core.Persistence.Entities.Platform.Control;
+
+public class ExecutionOutcomeEntity
+{
+    public Guid? TelemetryId { get; set; }
+
+    public Guid ExecutionOutcomeUid { get; set; }
+
+    public Guid? AttemptUid { get; set; }
+
+    public Guid? DurableEffectUid { get; set; }
+
+    public Guid? ExecutionJobUid { get; set; }
+
+    public string? Error { get; set; }
+
+    public string? ArtifactRefs { get; set; }
+}

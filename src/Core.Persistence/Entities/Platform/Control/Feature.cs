@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Platform.Control;
+
+public class Feature
+{
+    [Key]
+    public Guid FeatureUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Platform.Control;
+
+public class PlanEnablement
+{
+    [Key]
+    public Guid PlanEnablementUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Routing;
+
+public class RouteEntity
+{
+    [Key]
+    public Guid RouteUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Security;
+
+public class RoleCapabilityEntity
+{
+    [Key]
+    public Guid RoleCapabilityUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Security;
+
+public class UserAlternateLoginEntity
+{
+    [Key]
+    public Guid UserAlternateLoginUid { get; set; }
+}

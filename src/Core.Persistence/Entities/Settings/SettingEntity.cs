@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Settings;
+
+public class SettingEntity
+{
+    [Key]
+    public Guid SettingUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities;
+
+public class SpecModuleDefinitionEntity
+{
+    [Key]
+    public Guid SpecModuleDefinitionUid { get; set; }
+}

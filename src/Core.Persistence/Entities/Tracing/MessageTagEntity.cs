@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Tracing;
+
+public class MessageTagEntity
+{
+    [Key]
+    public Guid MessageTagUid { get; set; }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Core.Persistence.Entities.Tracing;
+
+public class RequestEntity
+{
+    [Key]
+    public Guid RequestUid { get; set; }
+}
