@@ -349,7 +349,6 @@ public partial class CoreDbContext : DbContext
     /// <inheritdoc/>
     public override int SaveChanges()
     {
-        this.ConvertUtcToUnspecified();
         var result = base.SaveChanges();
         Core.Metrics.CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
         return result;
@@ -358,7 +357,6 @@ public partial class CoreDbContext : DbContext
     /// <inheritdoc/>
     public override async Task<int> SaveChangesAsync(CancellationToken cancellationToken = default)
     {
-        this.ConvertUtcToUnspecified();
         var result = await base.SaveChangesAsync(cancellationToken);
         Core.Metrics.CoreMetrics.DbOperations.Add(1, new KeyValuePair<string, object?>("context", nameof(CoreDbContext)));
         return result;
@@ -397,9 +395,25 @@ public partial class CoreDbContext : DbContext
 
                 if (property.CurrentValue is DateTime dt && dt.Kind == DateTimeKind.Utc)
                 {
-                    property.CurrentValue = DateTime.SpecifyKind(dt, DateTimeKind.Unspecified);
+                    // EF compares DateTimes without their Kind, so the value is written to the entity itself.
+                    property.Metadata.PropertyInfo?.SetValue(entry.Entity, DateTime.SpecifyKind(dt, DateTimeKind.Unspecified));
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// Maps DateTime columns outside the identity schema to <c>timestamp without time zone</c>,
+    /// the column type that takes the values <see cref="ConvertUtcToUnspecified"/> leaves there.
+    /// </summary>
+    private static void MapTimestampsWithoutTimeZone(ModelBuilder modelBuilder)
+    {
+        foreach (var property in modelBuilder.Model.GetEntityTypes()
+            .Where(entityType => !string.Equals(entityType.GetSchema(), "identity", StringComparison.OrdinalIgnoreCase))
+            .SelectMany(entityType => entityType.GetProperties())
+            .Where(property => (Nullable.GetUnderlyingType(property.ClrType) ?? property.ClrType) == typeof(DateTime)))
+        {
+            property.SetColumnType("timestamp without time zone");
         }
     }
 

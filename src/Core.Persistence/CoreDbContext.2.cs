@@ -191,5 +191,6 @@ public partial class CoreDbContext : DbContext
         });
 
         modelBuilder.ApplyConfigurationsFromAssembly(typeof(CoreDbContext).Assembly);
+        MapTimestampsWithoutTimeZone(modelBuilder);
     }
 }

@@ -11,6 +11,7 @@ public partial class CoreDbContext : DbContext
     public override int SaveChanges(bool acceptAllChangesOnSuccess)
     {
         ApplyAuditionableEntities();
+        ConvertUtcToUnspecified();
         return base.SaveChanges(acceptAllChangesOnSuccess);
     }
 
@@ -19,6 +20,7 @@ public partial class CoreDbContext : DbContext
         CancellationToken cancellationToken = default)
     {
         ApplyAuditionableEntities();
+        ConvertUtcToUnspecified();
         return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
     }
 
@@ -284,6 +286,7 @@ public partial class CoreDbContext : DbContext
                 .HasDatabaseName("ux_automation_worker_leases_attempt_owner")
                 .IsUnique();
         });
+        modelBuilder.HasSequence<long>("execution_outcome_telemetry_id_seq", "automation");
         modelBuilder.Entity<ExecutionOutcomeEntity>(entity =>
         {
             entity.ToTable("execution_outcomes", "automation");

@@ -31,4 +31,8 @@ public class ActivityEntity
     public ICollection<ActivityAttachmentEntity> ActivityAttachments { get; set; } = new List<ActivityAttachmentEntity>();
 
     public ICollection<TimeLogEntity> TimeLogs { get; set; } = new List<TimeLogEntity>();
+
+    public string? Subject { get; set; }
+
+    public string? VisibilityScope { get; set; }
 }

@@ -13,4 +13,6 @@ public class ActivityEntryEntity
     public ActivityEntity? Activity { get; set; }
 
     public EventEntity? RelatedEvent { get; set; }
+
+    public string? Body { get; set; }
 }

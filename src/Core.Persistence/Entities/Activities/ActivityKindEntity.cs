@@ -7,4 +7,8 @@ public class ActivityKindEntity
     public string? ActivityKindKey { get; set; }
 
     public ICollection<ActivityEntity> Activities { get; set; } = new List<ActivityEntity>();
+
+    public string? Name { get; set; }
+
+    public string? Description { get; set; }
 }

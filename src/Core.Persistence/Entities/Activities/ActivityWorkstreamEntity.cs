@@ -10,7 +10,9 @@ public class ActivityWorkstreamEntity
 
     public string? WorkstreamSource { get; set; }
 
-    public Guid? WorkstreamSourceExternalId { get; set; }
+    public string? WorkstreamSourceExternalId { get; set; }
 
     public ICollection<ActivityEntity> Activities { get; set; } = new List<ActivityEntity>();
+
+    public string? Name { get; set; }
 }

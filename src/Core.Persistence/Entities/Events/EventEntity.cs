@@ -25,4 +25,10 @@ public class EventEntity
     public ICollection<EventAttachmentEntity> EventAttachments { get; set; } = new List<EventAttachmentEntity>();
 
     public ICollection<ActivityEntryEntity> ActivityEntries { get; set; } = new List<ActivityEntryEntity>();
+
+    public string? Subject { get; set; }
+
+    public string? VisibilityScope { get; set; }
+
+    public DateTime? EndsAtUtc { get; set; }
 }

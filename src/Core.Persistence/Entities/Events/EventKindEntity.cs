@@ -7,4 +7,8 @@ public class EventKindEntity
     public string? EventKindKey { get; set; }
 
     public ICollection<EventEntity> Events { get; set; } = new List<EventEntity>();
+
+    public string? Name { get; set; }
+
+    public string? Description { get; set; }
 }

@@ -7,4 +7,6 @@ public class EventSourceEntity
     public string? EventSourceKey { get; set; }
 
     public ICollection<EventEntity> Events { get; set; } = new List<EventEntity>();
+
+    public string? Name { get; set; }
 }

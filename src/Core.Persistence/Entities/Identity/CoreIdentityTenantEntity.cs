@@ -5,4 +5,6 @@ public class CoreIdentityTenantEntity
     public Guid TenantUid { get; set; }
 
     public string? TenantKey { get; set; }
+
+    public string? Name { get; set; }
 }

@@ -14,9 +14,13 @@ public class TimeLogEntity
 
     public string? TimeLogsSource { get; set; }
 
-    public Guid? TimeLogsSourceExternalId { get; set; }
+    public string? TimeLogsSourceExternalId { get; set; }
 
     public ActivityEntity? Activity { get; set; }
 
     public Guid? ActivityUid { get; set; }
+
+    public DateTime? TimeRangeEndUtc { get; set; }
+
+    public string? TimeLogsSourcePayloadJson { get; set; }
 }

@@ -2,7 +2,7 @@ namespace Core.Persistence.Entities.Platform.Control;
 
 public class ExecutionOutcomeEntity
 {
-    public Guid? TelemetryId { get; set; }
+    public long TelemetryId { get; set; }
 
     public Guid ExecutionOutcomeUid { get; set; }
 

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 
 namespace Core.Persistence.Entities.Platform.Control;
@@ -6,4 +7,10 @@ public class Feature
 {
     [Key]
     public Guid FeatureUid { get; set; }
+
+    [Column("code")]
+    public string? Code { get; set; }
+
+    [Column("unique_key")]
+    public string? UniqueKey { get; set; }
 }

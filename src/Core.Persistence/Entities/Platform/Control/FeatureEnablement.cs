@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 
 namespace Core.Persistence.Entities.Platform.Control;
@@ -6,4 +7,10 @@ public class FeatureEnablement
 {
     [Key]
     public Guid FeatureEnablementUid { get; set; }
+
+    [Column("tenant_uid")]
+    public Guid? TenantUid { get; set; }
+
+    [Column("unique_key")]
+    public string? UniqueKey { get; set; }
 }

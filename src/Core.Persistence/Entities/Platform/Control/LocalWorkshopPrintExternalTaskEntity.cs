@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Core.Persistence.Entities.Platform.Control;
 
 public class LocalWorkshopPrintExternalTaskEntity
@@ -7,4 +9,7 @@ public class LocalWorkshopPrintExternalTaskEntity
     public Guid? ParentSiteOwnerTenantUid { get; set; }
 
     public string? Status { get; set; }
+
+    [Column("processing_count")]
+    public int? ProcessingCount { get; set; }
 }

@@ -6,4 +6,8 @@ public class PlanEnablement
 {
     [Key]
     public Guid PlanEnablementUid { get; set; }
+
+    public bool? AllowedForTenantSelfService { get; set; }
+
+    public bool? OnlyForSystemAdmins { get; set; }
 }

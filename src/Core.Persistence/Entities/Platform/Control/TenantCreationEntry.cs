@@ -1,6 +1,8 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Core.Persistence.Entities.Platform.Control;
 
-public class TenantCreationEntry
+public class TenantCreationEntry : IAuditionableEntity
 {
     public Guid TenantCreationEntryUid { get; set; }
 
@@ -14,9 +16,9 @@ public class TenantCreationEntry
 
     public Guid? AppliedTenantUid { get; set; }
 
-    public DateTime? CreatedAtUtc { get; set; }
+    public DateTime CreatedAtUtc { get; set; }
 
-    public DateTime? UpdatedAtUtc { get; set; }
+    public DateTime UpdatedAtUtc { get; set; }
 
     public DateTime? AppliedAtUtc { get; set; }
 
@@ -26,5 +28,6 @@ public class TenantCreationEntry
 
     public bool? IsDeleted { get; set; }
 
+    [Column("status")]
     public string? Status { get; set; }
 }

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests share the static CoreMetrics counter, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
