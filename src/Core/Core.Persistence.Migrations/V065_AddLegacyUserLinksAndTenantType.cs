@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -5,6 +6,8 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Core.Persistence.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(CoreDbContext))]
+    [Migration("20260418000000_AddLegacyUserLinksAndTenantType")]
     public class AddLegacyUserLinksAndTenantType : Migration
     {
         /// <inheritdoc />

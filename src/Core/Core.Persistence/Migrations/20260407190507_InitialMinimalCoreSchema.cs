@@ -16,12 +16,14 @@ public partial class InitialMinimalCoreSchema : Migration
             schema: "auth",
             columns: table => new
             {
-                grant_uid = table.Column<long>(type: "bigint", nullable: false)
-                    .Annotation("Npgsql:ValueGenerationStrategy", NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
-                tenant_uid = table.Column<long>(type: "bigint", nullable: true),
-                user_uid = table.Column<long>(type: "bigint", nullable: true),
-                role_uid = table.Column<long>(type: "bigint", nullable: false),
-                created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: false, defaultValueSql: "now()")
+                grant_uid = table.Column<Guid>(type: "uuid", nullable: false, defaultValueSql: "uuidv7()"),
+                tenant_uid = table.Column<Guid>(type: "uuid", nullable: true),
+                user_uid = table.Column<Guid>(type: "uuid", nullable: true),
+                role_uid = table.Column<Guid>(type: "uuid", nullable: false),
+                attributes_json = table.Column<string>(type: "jsonb", nullable: true),
+                effective_from_utc = table.Column<DateTime>(type: "timestamp without time zone", nullable: false, defaultValueSql: "now()"),
+                effective_to_utc = table.Column<DateTime>(type: "timestamp without time zone", nullable: true),
+                created_at_utc = table.Column<DateTime>(type: "timestamp without time zone", nullable: false, defaultValueSql: "now()")
             },
             constraints: table =>
             {

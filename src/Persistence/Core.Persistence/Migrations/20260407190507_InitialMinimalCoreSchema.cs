@@ -16,7 +16,9 @@ namespace Core.Persistence.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            CreateCoreTables(migrationBuilder);
             CreateGrants(migrationBuilder);
+            migrationBuilder.AlterDatabase().Annotation("Npgsql:PostgresExtension:ltree", ",,");
 
             migrationBuilder.CreateTable(
                 name: "tenants",

@@ -48,6 +48,17 @@ namespace Core.Persistence.Migrations
             migrationBuilder.DropTable(
                 name: "api_keys",
                 schema: "apigateway");
+
+            migrationBuilder.DropTable(name: "consumer_identity_links", schema: "identity");
+            migrationBuilder.DropTable(name: "billing_checkout_sessions", schema: "platform");
+            migrationBuilder.DropTable(name: "billing_processed_webhook_events", schema: "platform");
+            migrationBuilder.DropTable(name: "billing_subscription_states", schema: "platform");
+            migrationBuilder.DropTable(name: "contact_intake_queue", schema: "platform");
+            migrationBuilder.DropTable(name: "notification_outbox", schema: "platform");
+
+            // The later migrations' Down methods drop these two already when the whole chain is reverted.
+            migrationBuilder.Sql("DROP TABLE IF EXISTS identity.external_password_reset_tokens;");
+            migrationBuilder.Sql("DROP TABLE IF EXISTS identity.legacy_user_links;");
         }
     }
 }
