@@ -12,6 +12,7 @@ using Core.Persistence.Entities.Reporting;
 using Core.Persistence.Entities.Terminology;
 using Core.Persistence.Entities.Versioning;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Core.Persistence;
 
@@ -25,6 +26,7 @@ public partial class CoreDbContext : DbContext
     /// Build a context with the supplied options. Used by DI, tests, and
     /// design-time tooling.
     /// </summary>
+    [ActivatorUtilitiesConstructor]
     public CoreDbContext(DbContextOptions<CoreDbContext> options) : base(options)
     {
     }

@@ -44,7 +44,7 @@ public sealed class ContactIntakeQueueEntity
     [Required][MaxLength(320)] public string SenderEmail { get; set; } = string.Empty;
     [Required][MaxLength(300)] public string Subject { get; set; } = string.Empty;
     [Required] public string Message { get; set; } = string.Empty;
-    [MaxLength(256)] public string SourceHost { get; set; }
+    [MaxLength(256)] public string? SourceHost { get; set; }
     [Required][MaxLength(64)] public string Status { get; set; } = "Queued";
     public string Notes { get; set; } = string.Empty;
     public int AttemptCount { get; set; }
