@@ -37,57 +37,9 @@ public partial class CoreDbContext : DbContext
 
     #endregion
 
-    #region audit
-
-    #endregion
-
-    #region legacy-migration
-
-    #endregion
-
-    #region automation
-
-    #endregion
-
-    #region outbox
-
-    #endregion
-
-    #region notification
-
-    #endregion
-
-    #region messaging
-
-    #endregion
-
-    #region webhooks
-
-    #endregion
-
-    #region files
-
-    #endregion
-
     #region terminology
 
     public DbSet<TenantTerminologyEntity> TenantTerminologies { get; set; } = null!;
-
-    #endregion
-
-    #region jobs
-
-    #endregion
-
-    #region versioning
-
-    #endregion
-
-    #region localization
-
-    #endregion
-
-    #region reporting
 
     #endregion
 
@@ -96,22 +48,6 @@ public partial class CoreDbContext : DbContext
     public DbSet<CoreRoleEntity> CoreRoles { get; set; } = null!;
 
     public DbSet<CoreGrantEntity> CoreGrants { get; set; } = null!;
-
-    #endregion
-
-    #region config
-
-    #endregion
-
-    #region api-gateway
-
-    #endregion
-
-    #region features
-
-    #endregion
-
-    #region platform
 
     #endregion
 

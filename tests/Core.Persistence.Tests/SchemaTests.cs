@@ -155,11 +155,12 @@ public class SchemaTests : IClassFixture<PostgresDatabase>
 
             var type = Nullable.GetUnderlyingType(property.ClrType) ?? property.ClrType;
             var n = ++counter;
+            var text = "v" + n;
             object? value = type switch
             {
                 _ when type == typeof(string) && property.GetColumnType() is "jsonb" or "json" => "{}",
                 _ when type == typeof(string) && property.PropertyInfo!.GetValue(entity) is string { Length: > 0 } preset => preset,
-                _ when type == typeof(string) => ("v" + n)[..Math.Min(("v" + n).Length, property.GetMaxLength() ?? 64)],
+                _ when type == typeof(string) => text[..Math.Min(text.Length, property.GetMaxLength() ?? 64)],
                 _ when type == typeof(Guid) => Guid.NewGuid(),
                 _ when type == typeof(DateTime) => Instant.AddMinutes(n),
                 _ when type == typeof(DateTimeOffset) => new DateTimeOffset(Instant.AddMinutes(n)),
