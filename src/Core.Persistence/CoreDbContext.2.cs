@@ -117,6 +117,8 @@ public partial class CoreDbContext : DbContext
             _ = entity.Property(e => e.UserUid).ValueGeneratedNever();
             _ = entity.HasIndex(e => e.TenantUid);
             _ = entity.HasIndex(e => e.UserType);
+            _ = entity.HasIndex(e => e.Email).IsUnique(false);
+            _ = entity.Property(e => e.PasswordHash).IsRequired(false);
         });
 
         modelBuilder.Entity<Entities.Identity.CoreIdentityUserEntity>(entity =>

@@ -53,7 +53,7 @@ public class LibraryTests : IClassFixture<PostgresDatabase>
     {
         var tenant = new TenantEntity { TenantId = Guid.NewGuid(), TenantNumber = 7001, DisplayName = "Validation", StatusCode = "active", TimezoneId = "UTC", LocaleKey = "en", CurrencyCode = "EUR" };
         var emptyTenant = new TenantEntity { TenantId = Guid.NewGuid(), TenantNumber = 7002, DisplayName = "Empty", StatusCode = "active", TimezoneId = "UTC", LocaleKey = "en", CurrencyCode = "EUR" };
-        var user = new IdentityUserEntity { UserUid = Guid.NewGuid(), TenantUid = tenant.TenantId, PasswordHash = "h", PasswordSalt = "s", Email = "validation@example.com", Role = "user" };
+        var user = new IdentityUserEntity { UserUid = Guid.NewGuid(), TenantUid = tenant.TenantId, EmailAddress = "validation@example.com", DisplayName = "Validation" };
         var preference = new CoreConfigurationEntryEntity { ConfigUid = Guid.NewGuid(), ScopeType = "user_preference", TenantUid = user.UserUid, Key = "theme", ValueJson = "{}" };
         using var context = database.CreateContext();
         context.AddRange(tenant, emptyTenant, user, preference);

@@ -88,6 +88,28 @@ public class SchemaTests : IClassFixture<PostgresDatabase>
     }
 
     [Fact]
+    public void Two_users_of_one_tenant_without_password_hash_or_legacy_email_save_and_read_back()
+    {
+        var tenantUid = Guid.NewGuid();
+        IdentityUserEntity NewUser(string name) => new()
+        {
+            UserUid = Guid.NewGuid(), TenantUid = tenantUid, UserType = "external_platform_only", EmailAddress = name + "@example.com",
+            DisplayName = name, FirstName = name, LastName = "User", CreatedAtUtc = Instant, UpdatedAtUtc = Instant,
+        };
+        var users = new[] { NewUser("first"), NewUser("second") };
+        using (var context = database.CreateContext())
+        {
+            context.Users.AddRange(users);
+            context.SaveChanges();
+        }
+
+        using var reader = database.CreateContext();
+        var loaded = reader.Users.Where(u => u.TenantUid == tenantUid).OrderBy(u => u.DisplayName).ToList();
+        Assert.Equal(["first@example.com", "second@example.com"], loaded.Select(u => u.EmailAddress));
+        Assert.All(loaded, u => Assert.Null(u.PasswordHash));
+    }
+
+    [Fact]
     public async Task Saving_stamps_auditionable_entities_converts_utc_outside_identity_and_counts_each_save()
     {
         var saves = 0L;
