@@ -2,7 +2,6 @@ using Core.Persistence;
 using Core.Persistence.Entities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Migrations;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Xunit;
 
@@ -59,7 +58,6 @@ public class MigrationTests
             Assert.Equal("staff@example.com", reader.IdentityUsers.Single(u => u.UserUid == user.UserUid).Email);
             Assert.Equal("token-hash", reader.ExternalPasswordResetTokens.Single(t => t.TokenUid == token.TokenUid).TokenHash);
         }
-
     }
 
     [Fact]

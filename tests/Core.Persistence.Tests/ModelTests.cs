@@ -34,6 +34,7 @@ public class ModelTests
             }
 
             var table = StoreObjectIdentifier.Table(actual.GetTableName()!, actual.GetSchema());
+            var expectedTable = StoreObjectIdentifier.Table(expected.GetTableName()!, expected.GetSchema());
             if ($"{expected.GetSchema()}.{expected.GetTableName()}" != $"{actual.GetSchema()}.{actual.GetTableName()}")
             {
                 mismatches.Add($"{expected.Name}: table {actual.GetSchema()}.{actual.GetTableName()}, expected {expected.GetSchema()}.{expected.GetTableName()}");
@@ -49,7 +50,7 @@ public class ModelTests
             foreach (var property in expected.GetProperties())
             {
                 var column = actual.FindProperty(property.Name)?.GetColumnName(table);
-                var expectedColumn = property.GetColumnName(StoreObjectIdentifier.Table(expected.GetTableName()!, expected.GetSchema()));
+                var expectedColumn = property.GetColumnName(expectedTable);
                 if (column != expectedColumn)
                 {
                     mismatches.Add($"{expected.Name}.{property.Name}: column {column}, expected {expectedColumn}");

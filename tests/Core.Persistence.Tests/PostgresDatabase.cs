@@ -12,10 +12,13 @@ public sealed class PostgresDatabase : IDisposable
     private static readonly string Server = Environment.GetEnvironmentVariable("ConnectionStrings__CoreDatabase")
         ?? "Host=127.0.0.1;Port=5432;Username=postgres;Password=postgres";
 
+    private static readonly string Admin = new NpgsqlConnectionStringBuilder(Server) { Database = "postgres" }.ConnectionString;
+
+    private readonly string name = "core_test_" + Guid.NewGuid().ToString("N");
+
     public PostgresDatabase()
     {
-        var name = "core_test_" + Guid.NewGuid().ToString("N");
-        using (var admin = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(Server) { Database = "postgres" }.ConnectionString))
+        using (var admin = new NpgsqlConnection(Admin))
         {
             admin.Open();
             using var create = new NpgsqlCommand($"CREATE DATABASE {name}", admin);
@@ -32,13 +35,7 @@ public sealed class PostgresDatabase : IDisposable
 
     public CoreDbContext CreateContext() => new(new DbContextOptionsBuilder<CoreDbContext>().UseNpgsql(ConnectionString).Options);
 
-    public void Execute(string sql)
-    {
-        using var connection = new NpgsqlConnection(ConnectionString);
-        connection.Open();
-        using var command = new NpgsqlCommand(sql, connection);
-        command.ExecuteNonQuery();
-    }
+    public void Execute(string sql) => Scalar(sql);
 
     public object? Scalar(string sql)
     {
@@ -51,9 +48,9 @@ public sealed class PostgresDatabase : IDisposable
     public void Dispose()
     {
         NpgsqlConnection.ClearAllPools();
-        using var admin = new NpgsqlConnection(new NpgsqlConnectionStringBuilder(Server) { Database = "postgres" }.ConnectionString);
+        using var admin = new NpgsqlConnection(Admin);
         admin.Open();
-        using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{new NpgsqlConnectionStringBuilder(ConnectionString).Database}\" WITH (FORCE)", admin);
+        using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{name}\" WITH (FORCE)", admin);
         drop.ExecuteNonQuery();
     }
 
