@@ -139,10 +139,12 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<ExecutionJobEntity>(entity =>
         {
             entity.ToTable("execution_jobs", "automation");
-            entity.HasCheckConstraint("ck_automation_execution_jobs_no_tenant", "false");
+            entity.HasCheckConstraint("ck_automation_execution_jobs_no_tenant", "\"SelectedTenantAccountUid\" IS NULL");
             entity.HasCheckConstraint(
                 "ck_automation_execution_jobs_click_follow_up_persistent_execution",
-                "\"execution_context_uid\" = '019e6758-1f0c-7849-8a79-4e56e1b5f3f6'");
+                "\"worker_implementation_type\" IN ('automation.sort-solution-inventory', "
+                + "'automation.renew-google-calendar-push-watch', 'automation.monitoring.platform-task-job') OR "
+                + "\"execution_context_uid\" = '019e6758-1f0c-7849-8a79-4e56e1b5f3f6'");
             entity.HasCheckConstraint(
                 "ck_automation_execution_jobs_status",
                 "\"status\" IN ('Pending', 'Running', 'Completed', 'Failed', 'DeadLetter', 'Canceled')");
@@ -150,16 +152,16 @@ public partial class CoreDbContext : DbContext
             entity.HasCheckConstraint("ck_automation_execution_jobs_max_attempts", "\"max_attempts\" > 0");
             entity.HasCheckConstraint(
                 "ck_automation_execution_jobs_local_workshop_contract",
-                "\"worker_implementation_type\" IN "
-                + "('platform-feature:update-local-workshop', 'feature:SendLocalWorkshopCompletedSms') AND "
+                "\"worker_implementation_type\" NOT IN "
+                + "('platform-feature:update-local-workshop', 'feature:SendLocalWorkshopCompletedSms') OR ("
                 + "\"queue_name\" = 'automation' AND "
                 + "\"durable_effect_uid\" IS NOT NULL AND "
                 + "\"idempotency_key\" = 'platform-feature:update-local-workshop:' || "
                 + "\"attempt_uid\"::text AND "
-                + "length(btrim(CASE WHEN \"worker_implementation_type\" = "
+                + "CASE WHEN \"worker_implementation_type\" = "
                 + "'platform-feature:update-local-workshop' "
-                + "THEN coalesce(\"request_payload_json\"->>'link-host', \"request_payload_json\"->>'linkHost', '') "
-                + "ELSE '' END)) > 0 AND "
+                + "THEN length(btrim(coalesce(\"request_payload_json\"->>'link-host', \"request_payload_json\"->>'linkHost', ''))) > 0 "
+                + "ELSE true END AND "
                 + "CASE WHEN \"worker_implementation_type\" = "
                 + "'platform-feature:update-local-workshop' THEN "
                 + "coalesce(jsonb_array_length(\"request_payload_json\"->'reviewer-invite-emails'), "
@@ -170,7 +172,7 @@ public partial class CoreDbContext : DbContext
                 + "'feature:SendLocalWorkshopCompletedSms' THEN "
                 + "jsonb_typeof(\"request_payload_json\"->'signatory_phones') = 'array' AND "
                 + "jsonb_array_length(\"request_payload_json\"->'signatory_phones') > 0 "
-                + "ELSE true END");
+                + "ELSE true END)");
             entity.HasCheckConstraint(
                 "ck_automation_execution_jobs_sortsol_inventory_contract",
                 "\"worker_implementation_type\" <> 'automation.sort-solution-inventory' OR ("

@@ -429,7 +429,7 @@ namespace Core.Persistence
             {
                 entity.Property(e => e.Key).IsRequired().HasMaxLength(128);
                 entity.Property(e => e.Value).IsRequired().HasMaxLength(256);
-                entity.HasIndex(e => new { e.TenantId, e.Key, e.IsDeleted }).IsUnique();
+                entity.HasIndex(e => new { e.TenantId, e.Key, e.IsDeleted }).IsUnique().HasFilter("\"is_deleted\" IS NOT TRUE");
             });
 
             modelBuilder.Entity<CoreJobEntity>(entity =>

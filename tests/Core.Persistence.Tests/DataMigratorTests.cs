@@ -59,7 +59,7 @@ public class DataMigratorTests
         Assert.Equal(firstTenantIds, target.Scalar("SELECT string_agg(tenant_id::text, ',' ORDER BY id) FROM tenants"));
         Assert.Equal(0L, target.Scalar("SELECT count(*) FROM tenant_users WHERE email_address = 'orphan@example.com'"));
         Assert.Equal(
-            "ada@example.com|Ada Lovelace|1|Consumer,ada@example.com|Ada Lovelace|1|Consumer,anon@example.com|anon@example.com|2|Consumer,anon@example.com|anon@example.com|2|Consumer",
+            "ada@example.com|Ada Lovelace|1|Consumer,anon@example.com|anon@example.com|2|Consumer",
             target.Scalar("""
                 SELECT string_agg(u.email_address || '|' || u.display_name || '|' || t.id || '|' || u.user_type, ',' ORDER BY u.email_address)
                 FROM tenant_users u JOIN tenants t ON t.tenant_id = u.tenant_id

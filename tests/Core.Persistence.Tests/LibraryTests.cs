@@ -79,7 +79,8 @@ public class LibraryTests : IClassFixture<PostgresDatabase>
         var configuration = new ConfigurationBuilder()
             .AddInMemoryCollection(new Dictionary<string, string?> { ["ConnectionStrings:CoreDatabase"] = database.ConnectionString })
             .Build();
-        using var provider = new ServiceCollection().AddCorePlatformDatabase(configuration).BuildServiceProvider();
+        using var provider = new ServiceCollection().AddCorePlatformDatabase(configuration)
+            .BuildServiceProvider(new ServiceProviderOptions { ValidateScopes = true, ValidateOnBuild = true });
         using (var scope = provider.CreateScope())
         {
             Assert.True(await scope.ServiceProvider.GetRequiredService<CoreDbContext>().Database.CanConnectAsync());

@@ -12,6 +12,7 @@ using Core.Persistence.Entities.Jobs;
 using Core.Persistence.Entities.Localization;
 using Core.Persistence.Entities.Platform;
 using Core.Persistence.Entities.Platform.Control;
+using Core.Persistence.Entities.ProjectedListing;
 using Core.Persistence.Entities.Reporting;
 using Core.Persistence.Entities.Routing;
 using Core.Persistence.Entities.Security;
@@ -107,6 +108,49 @@ public class SchemaTests : IClassFixture<PostgresDatabase>
         var loaded = reader.Users.Where(u => u.TenantUid == tenantUid).OrderBy(u => u.DisplayName).ToList();
         Assert.Equal(["first@example.com", "second@example.com"], loaded.Select(u => u.EmailAddress));
         Assert.All(loaded, u => Assert.Null(u.PasswordHash));
+    }
+
+    [Fact]
+    public void Table_rules_take_each_job_kind_repeated_deletes_and_one_listing_item_per_subject()
+    {
+        ExecutionJobEntity Job(string type, string queue, Guid? context, Guid? durable, string payload, string? prefix = null)
+        {
+            var attempt = Guid.NewGuid();
+            return new()
+            {
+                ExecutionJobUid = Guid.NewGuid(), WorkerImplementationType = type, QueueName = queue, ExecutionContextUid = context,
+                DurableEffectUid = durable, PluginUid = Guid.Empty, AttemptUid = attempt, RequestPayloadJson = payload,
+                IdempotencyKey = (prefix ?? type) + ":" + attempt, Status = "Pending", AttemptCount = 0, MaxAttempts = 3,
+            };
+        }
+
+        var persistent = Guid.Parse("019e6758-1f0c-7849-8a79-4e56e1b5f3f6");
+        const string workshop = "platform-feature:update-local-workshop";
+        var tenantId = Guid.NewGuid();
+        TenantTerminologyEntity Term(bool deleted) => new() { TerminologyUid = Guid.NewGuid(), TenantId = tenantId, Key = "site", Value = "Site", IsDeleted = deleted };
+        CoreProjectedListingItemEntity Item(Guid subject) => new() { Id = Guid.NewGuid(), ProjectionKind = "offer", SubjectId = subject, ReferencesJson = "{}" };
+        var subject = Guid.NewGuid();
+        object[] rows =
+        [
+            Job(workshop, "automation", persistent, Guid.NewGuid(), """{"link-host": "example.com", "reviewer-invite-emails": ["a@example.com"]}"""),
+            Job("feature:SendLocalWorkshopCompletedSms", "automation", persistent, Guid.NewGuid(), """{"signatory_phones": ["+100"]}""", workshop),
+            Job("automation.renew-google-calendar-push-watch", "google-watch-renewal", Guid.Parse("019fcba4-85c3-703a-ba12-44a6a82b69cd"), null,
+                """{"googleProvider": "google", "credentialScope": "calendar", "spaceUid": "s1", "webhookUrl": "https://example.com/hook"}"""),
+            Term(true), Term(true), Term(false), Item(subject),
+        ];
+        foreach (var row in rows)
+        {
+            using var context = database.CreateContext();
+            context.Add(row);
+            context.SaveChanges();
+        }
+
+        foreach (var row in new object[] { Term(false), Item(subject) })
+        {
+            using var context = database.CreateContext();
+            context.Add(row);
+            Assert.Equal("23505", Assert.IsType<Npgsql.PostgresException>(Assert.Throws<DbUpdateException>(() => context.SaveChanges()).InnerException).SqlState);
+        }
     }
 
     [Fact]

@@ -142,7 +142,8 @@ public partial class CoreDbContext : DbContext
             entity.Property(item => item.ReferencesJson).HasColumnType("jsonb").IsRequired();
             entity.Property(item => item.LastSourceVersion).HasMaxLength(128);
             entity.HasIndex(item => new { item.ProjectionKind, item.SubjectId })
-                .HasDatabaseName("uq_core_projected_listing_items_subject");
+                .HasDatabaseName("uq_core_projected_listing_items_subject")
+                .IsUnique();
             entity.HasIndex(item => new { item.ProjectionKind, item.PublicationState, item.UpdatedAtUtc });
             entity.HasIndex(item => new { item.TenantId, item.ProjectionKind, item.PublicationState, item.UpdatedAtUtc });
             entity.HasIndex(item => item.CorrelationId);

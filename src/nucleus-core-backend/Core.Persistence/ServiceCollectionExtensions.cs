@@ -27,7 +27,7 @@ public static class ServiceCollectionExtensions
                 "ConnectionStrings:CoreDatabase is required for Core platform database access (contact intake, catalog, etc.).");
         }
 
-        services.AddDbContext<CoreDbContext>(options => options.UseNpgsql(connectionString));
+        services.AddDbContext<CoreDbContext>(options => options.UseNpgsql(connectionString), optionsLifetime: ServiceLifetime.Singleton);
         services.AddDbContextFactory<CoreDbContext>(options => options.UseNpgsql(connectionString));
 
         return services;

@@ -200,7 +200,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
                     @user_id, @tenant_id, @email_address, @password, @display_name,
                     @first_name, @last_name, @phone_number, @is_active, @user_type, @revision_date_time_utc
                 )
-                ON CONFLICT (user_id) DO NOTHING";
+                ON CONFLICT (tenant_id, email_address) DO NOTHING";
 
             await using var insertCommand = new NpgsqlCommand(targetSql, targetConnection);
             insertCommand.Parameters.AddWithValue("user_id", userUid);

@@ -1,5 +1,6 @@
 -- Target tables of MigrateTenantsAndUsersFromOfferRunner: tenants keep their OfferRunner
--- id and get a new uuid tenant_id; tenant users get a new uuid user_id and a user type.
+-- id and get a new uuid tenant_id; tenant users get a new uuid user_id and a user type,
+-- once per tenant and email address.
 CREATE TABLE IF NOT EXISTS tenants
 (
     id integer NOT NULL PRIMARY KEY,
@@ -22,5 +23,6 @@ CREATE TABLE IF NOT EXISTS tenant_users
     phone_number text NULL,
     is_active boolean NOT NULL,
     user_type text NOT NULL,
-    revision_date_time_utc timestamp without time zone NOT NULL
+    revision_date_time_utc timestamp without time zone NOT NULL,
+    UNIQUE (tenant_id, email_address)
 );
