@@ -53,7 +53,7 @@ public partial class CoreDbContext : DbContext
             entity.HasIndex(e => new
             {
                 e.ProductArea,
-                Key = e.Key
+                e.Key
             }).IsUnique();
         });
 

@@ -8,7 +8,6 @@ namespace Core.Persistence;
 /// </summary>
 public partial class CoreDbContext : DbContext
 {
-    /// <inheritdoc/>
     private static void ConfigureNotificationsAndMessaging(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<CoreInAppNotificationEntity>(entity =>

@@ -59,7 +59,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<TenantCreationEntry>(entity =>
         {
             entity.ToTable("tenant_creation_entries", "platform");
-            entity.HasKey(entry => (object)entry.TenantCreationEntryUid);
+            entity.HasKey(entry => entry.TenantCreationEntryUid);
             entity.Property(entry => entry.TenantCreationEntryUid).ValueGeneratedNever();
             entity.Property(entry => entry.TenantCreationEntryUid).HasColumnName("tenant_creation_entry_uid");
             entity.Property(entry => entry.NormalizedEmail).HasColumnName("normalized_email");
@@ -109,7 +109,7 @@ public partial class CoreDbContext : DbContext
         });
         modelBuilder.Entity<CustomerOverrides>(entity =>
         {
-            entity.HasKey(custom => (object)custom.ConfigurationUid);
+            entity.HasKey(custom => custom.ConfigurationUid);
             entity.ToTable("customer_overrides", t =>
             {
                 t.HasCheckConstraint(
@@ -257,7 +257,7 @@ public partial class CoreDbContext : DbContext
                 + "(substring(\"request_payload_json\"->>'tenantId' from 1 for 9)::int + "
                 + "(substring(\"request_payload_json\"->>'tenantId' from 10)::int + 15) / 16)::bigint"
                 + " * 4294967296) + coalesce((\"request_payload_json\"->>'detailId')::int, 0) ELSE true END)");
-            entity.HasKey(job => (object)job.ExecutionJobUid);
+            entity.HasKey(job => job.ExecutionJobUid);
             entity.HasIndex(job => job.IdempotencyKey);
             entity.HasIndex(job => new { job.Status, job.AvailableAttemptUid });
             entity.HasIndex(job => new { job.Status, job.ExecutionContextUid, job.AvailableAttemptUid });
@@ -272,7 +272,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<AttemptEntity>(entity =>
         {
             entity.ToTable("attempts", "automation");
-            entity.HasKey(attempt => (object)attempt.AttemptUid);
+            entity.HasKey(attempt => attempt.AttemptUid);
             entity.HasIndex(attempt => new { attempt.ExecutionJobUid, attempt.AttemptNumber });
             entity.HasIndex(attempt => new { attempt.ExecutionJobUid, attempt.AttemptNumber })
                 .HasDatabaseName("ux_automation_attempts_job_attempt_number")
@@ -281,7 +281,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<WorkerLeaseEntity>(entity =>
         {
             entity.ToTable("worker_leases", "automation");
-            entity.HasKey(lease => (object)lease.WorkerLeaseUid);
+            entity.HasKey(lease => lease.WorkerLeaseUid);
             entity.HasIndex(lease => new { lease.LeaseExpiresAtUtc, lease.RenewalCount });
             entity.HasIndex(lease => new { lease.AttemptUid, lease.OwnerKey });
             entity.HasIndex(lease => new { lease.AttemptUid, lease.OwnerKey })
@@ -294,7 +294,7 @@ public partial class CoreDbContext : DbContext
             entity.ToTable("execution_outcomes", "automation");
             entity.Property(outcome => outcome.TelemetryId)
                 .HasDefaultValueSql("nextval('automation.execution_outcome_telemetry_id_seq'::regclass)");
-            entity.HasKey(outcome => (object)outcome.ExecutionOutcomeUid);
+            entity.HasKey(outcome => outcome.ExecutionOutcomeUid);
             entity.HasIndex(outcome => outcome.AttemptUid).IsUnique();
             entity.HasIndex(outcome => new { outcome.DurableEffectUid, outcome.ExecutionJobUid });
             entity.Property(outcome => outcome.Error).HasColumnType("jsonb");
@@ -334,7 +334,7 @@ public partial class CoreDbContext : DbContext
             entity.Property(reservation => reservation.Type).HasConversion<string?>();
             entity.Property(reservation => reservation.StockStatus).HasConversion<string>();
             entity.Property(reservation => reservation.ProcessStatus).HasConversion<string>();
-            entity.HasKey(reservation => (object)reservation.ExecutionJobUid);
+            entity.HasKey(reservation => reservation.ExecutionJobUid);
             entity.HasIndex(reservation => new { reservation.TenantUid, reservation.IobUid })
                 .HasDatabaseName("ux_automation_local_workshop_print_reservation_iob")
                 .IsUnique();
@@ -362,7 +362,7 @@ public partial class CoreDbContext : DbContext
                         "ck_local_workshop_print_external_processing_count",
                         "processing_count >= 0");
                 });
-            entity.HasKey(task => (object)task.ExecutionJobUid);
+            entity.HasKey(task => task.ExecutionJobUid);
             entity.HasIndex(task => new { task.ParentSiteOwnerTenantUid, task.Status })
                 .HasDatabaseName("ix_automation_local_workshop_print_external_tasks_parent_status");
         });
@@ -380,7 +380,7 @@ public partial class CoreDbContext : DbContext
                         "ck_local_workshop_external_site_targets_target_kind",
                         "target_site_kind IN ('Info', 'Service', 'Sale')");
                 });
-            entity.HasKey(target => (object)target.ExecutionJobUid);
+            entity.HasKey(target => target.ExecutionJobUid);
             entity.HasIndex(target => new { target.TargetSiteOwnerTenantUid, target.TargetSiteKind });
             entity.HasIndex(target => new { target.ParentSiteOwnerTenantUid, target.OlwAppointmentUid });
         });
@@ -388,7 +388,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<ExperimentEntity>(entity =>
         {
             entity.ToTable("experiments", "features");
-            entity.HasKey(experiment => (object)experiment.ExperimentUid);
+            entity.HasKey(experiment => experiment.ExperimentUid);
             entity.Property(experiment => experiment.ExperimentUid).ValueGeneratedNever();
             entity.Property(experiment => experiment.VariantsJson).HasColumnType("jsonb");
             entity.Property(experiment => experiment.TargetingRulesJson).HasColumnType("jsonb");
@@ -399,7 +399,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<ExperimentAssignmentEntity>(entity =>
         {
             entity.ToTable("experiment_assignments", "features");
-            entity.HasKey(assignment => (object)assignment.AssignmentUid);
+            entity.HasKey(assignment => assignment.AssignmentUid);
             entity.Property(assignment => assignment.AssignmentUid).ValueGeneratedNever();
             entity.HasIndex(assignment => assignment.ExperimentUid);
             entity.HasIndex(assignment => new { assignment.ExperimentUid, assignment.TenantUid, assignment.ProductArea, assignment.UserUid })
@@ -409,7 +409,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<PlatformNotificationOutboxEntity>(entity =>
         {
             entity.ToTable("notification_outbox", "platform");
-            entity.HasKey(notification => (object)notification.NotificationOutboxUid);
+            entity.HasKey(notification => notification.NotificationOutboxUid);
             entity.Property(notification => notification.NotificationOutboxUid).ValueGeneratedNever();
             entity.Property(notification => notification.NotificationOutboxUid).HasDefaultValueSql("uuidv7()");
             entity.Property(notification => notification.PayloadJson).HasColumnType("jsonb");
@@ -417,14 +417,14 @@ public partial class CoreDbContext : DbContext
             entity.HasIndex(notification => new { notification.TenantUid, notification.CreatedAtUtc });
             entity.HasOne(notification => notification.Tenant)
                 .WithMany()
-                .HasForeignKey(notification => (object)notification.TenantUid)
+                .HasForeignKey(notification => notification.TenantUid)
                 .OnDelete(DeleteBehavior.Restrict);
         });
 
         modelBuilder.Entity<ContactIntakeQueueEntity>(entity =>
         {
             entity.ToTable("contact_intake_queue", "platform");
-            entity.HasKey(item => (object)item.ContactIntakeUid);
+            entity.HasKey(item => item.ContactIntakeUid);
             entity.Property(item => item.ContactIntakeUid).ValueGeneratedNever();
             entity.Property(item => item.Message).HasColumnType("text");
             entity.Property(item => item.Notes).HasColumnType("text");
@@ -434,7 +434,7 @@ public partial class CoreDbContext : DbContext
         modelBuilder.Entity<BillingCheckoutSessionEntity>(entity =>
         {
             entity.ToTable("billing_checkout_sessions", "platform");
-            entity.HasKey(session => (object)session.BillingCheckoutSessionUid);
+            entity.HasKey(session => session.BillingCheckoutSessionUid);
             entity.Property(session => session.BillingCheckoutSessionUid).ValueGeneratedNever();
             entity.HasIndex(session => session.SessionId).IsUnique();
             entity.HasIndex(session => new { session.TenantUid, session.CreatedAtUtc });

@@ -17,12 +17,12 @@ namespace Core.Persistence.PostgreSql
             var command = connection.CreateCommand();
             command.CommandText = sql;
 
-            var tempParamIndex = 1;
+            var parameterIndex = 1;
 
             foreach (var param in parameters)
             {
-                command.Parameters.AddWithValue($"@{tempParamIndex}", param ?? DBNull.Value);
-                tempParamIndex++;
+                command.Parameters.AddWithValue($"@{parameterIndex}", param ?? DBNull.Value);
+                parameterIndex++;
             }
 
             return command;
