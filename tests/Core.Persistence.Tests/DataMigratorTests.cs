@@ -54,7 +54,7 @@ public class DataMigratorTests
 
         Assert.Equal(4, await new MigrateTenantsAndUsersFromOfferRunner(source.ConnectionString, target.ConnectionString).MigrateAsync());
         var firstTenantIds = target.Scalar("SELECT string_agg(tenant_id::text, ',' ORDER BY id) FROM tenants");
-        await new MigrateTenantsAndUsersFromOfferRunner(source.ConnectionString, target.ConnectionString).MigrateAsync();
+        Assert.Equal(0, await new MigrateTenantsAndUsersFromOfferRunner(source.ConnectionString, target.ConnectionString).MigrateAsync());
 
         Assert.Equal(firstTenantIds, target.Scalar("SELECT string_agg(tenant_id::text, ',' ORDER BY id) FROM tenants"));
         Assert.Equal(0L, target.Scalar("SELECT count(*) FROM tenant_users WHERE email_address = 'orphan@example.com'"));

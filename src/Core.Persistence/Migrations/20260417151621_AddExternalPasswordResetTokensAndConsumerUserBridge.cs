@@ -146,7 +146,7 @@ namespace Core.Persistence.Migrations
                             COALESCE(
                                 c.user_uid,
                                 existing_link.principal_uid,
-                                existing_user.user_uid,
+                                CASE WHEN row_number() OVER (PARTITION BY existing_user.user_uid ORDER BY c.consumerid) = 1 THEN existing_user.user_uid END,
                                 uuidv7()
                             ) AS resolved_user_uid
                         FROM cms.consumers c
@@ -157,13 +157,19 @@ namespace Core.Persistence.Migrations
                            AND existing_link.source_product_area = 'OfferRunner'
                            AND existing_link.legacy_user_kind = 'consumer'
                            AND existing_link.legacy_user_id = c.consumerid::text
-                        LEFT JOIN identity.users existing_user
-                            ON existing_user.tenant_uid = t.tenant_id
-                           AND lower(existing_user.user_type) = 'external_consumer'
-                           AND (
-                                (NULLIF(trim(c.emailaddress), '') IS NOT NULL AND lower(existing_user.email_address) = lower(trim(c.emailaddress)))
-                                OR (NULLIF(trim(c.username), '') IS NOT NULL AND lower(existing_user.username) = lower(trim(c.username)))
-                           )
+                        LEFT JOIN LATERAL
+                        (
+                            SELECT u.user_uid
+                            FROM identity.users u
+                            WHERE u.tenant_uid = t.tenant_id
+                              AND lower(u.user_type) = 'external_consumer'
+                              AND (
+                                   (NULLIF(trim(c.emailaddress), '') IS NOT NULL AND lower(u.email_address) = lower(trim(c.emailaddress)))
+                                   OR (NULLIF(trim(c.username), '') IS NOT NULL AND lower(u.username) = lower(trim(c.username)))
+                              )
+                            ORDER BY lower(u.email_address) IS NOT DISTINCT FROM lower(trim(c.emailaddress)) DESC, u.user_uid
+                            LIMIT 1
+                        ) existing_user ON TRUE
                     ),
                     upsert_users AS
                     (

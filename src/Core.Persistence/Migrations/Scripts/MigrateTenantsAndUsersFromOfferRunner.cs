@@ -12,6 +12,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
     private readonly string _sourceConnectionString;
     private readonly string _targetConnectionString;
     private readonly ILogger<MigrateTenantsAndUsersFromOfferRunner>? _logger;
+    private int _tenantsMigrated;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="MigrateTenantsAndUsersFromOfferRunner"/> class.
@@ -46,7 +47,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
 
         // Step 1: Migrate Tenants (build mapping from legacy TenantId to new tenant_id)
         var tenantIdToGuid = await MigrateTenantsAsync(sourceConnection, targetConnection, cancellationToken);
-        _logger?.LogInformation("Migrated {Count} tenants", tenantIdToGuid.Count);
+        _logger?.LogInformation("Migrated {Count} tenants", _tenantsMigrated);
 
         // Step 2: Migrate Users (TenantUsers), using the mapping above
         var usersMigrated = await MigrateTenantUsersAsync(sourceConnection, targetConnection, tenantIdToGuid, cancellationToken);
@@ -56,7 +57,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
         await VerifyMigrationAsync(targetConnection, cancellationToken);
 
         _logger?.LogInformation("Migration completed successfully");
-        return tenantIdToGuid.Count + usersMigrated;
+        return _tenantsMigrated + usersMigrated;
     }
 
     /// <summary>
@@ -77,6 +78,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
         await using var reader = await sourceCommand.ExecuteReaderAsync(cancellationToken);
 
         var tenantIdToGuid = new Dictionary<int, Guid>();
+        _tenantsMigrated = 0;
 
         while (await reader.ReadAsync(cancellationToken))
         {
@@ -107,6 +109,7 @@ public class MigrateTenantsAndUsersFromOfferRunner
             {
                 // Successfully inserted new row - use the generated GUID
                 tenantIdToGuid[legacyId] = tenantIdGuid;
+                _tenantsMigrated++;
                 _logger?.LogDebug("Migrated tenant id {Id}: {DisplayName}", legacyId, displayName);
             }
             else
